@@ -1,0 +1,11 @@
+using Prism.Events;
+
+namespace moustique
+{
+    public class SelectedTestItemEvent : PubSubEvent<string>
+    {
+        public SelectedTestItemEvent():base()
+        {
+        }
+    }
+}

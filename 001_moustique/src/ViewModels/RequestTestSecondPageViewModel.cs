@@ -1,0 +1,65 @@
+using System;
+using Prism.Commands;
+using Prism.Events;
+using Prism.Navigation;
+using Prism.Services;
+#if __IOS__
+using moustique.iOS;
+#endif
+#if __ANDROID__
+using moustique.Droid;
+#endif
+
+namespace moustique.ViewModels
+{
+    public class RequestTestSecondPageViewModel : BaseViewModel
+    {
+        readonly INavigationService _navigationService;
+        readonly IPageDialogService _pageDialogService;
+
+        public RequestTestSecondPageViewModel(IEventAggregator eventAggregator, INavigationService navigationService, IPageDialogService pageDialogService)
+		{
+            _navigationService = navigationService;
+            _pageDialogService = pageDialogService;
+            NextButtonClickedCommand = new DelegateCommand(NextButtonClicked);
+            Title = Resources.Msg_RequestTest;
+		}
+
+        // 次へボタン
+        public DelegateCommand NextButtonClickedCommand { get; set; }
+
+        private async void NextButtonClicked()
+        {
+            await _navigationService.NavigateAsync("RequestTestThirdPage");
+        }
+
+        public async void NavigationEventRecieve(string pageName)
+        {
+            if (pageName == "TopPage")
+            {
+                bool value = await _pageDialogService.DisplayAlert(string.Empty, Resources.Dlg_Msg_Logout, Resources.Msg_Yes, Resources.Msg_No);
+                if (value)
+                {
+                    SQLiteClient.getInstance().ClearCloudDb();
+                    await _navigationService.NavigateAsync("/MyMasterDetailPage/CustomNavigatePage/TopPage");
+                }
+            }
+            else if (pageName == "SettingTutorialPage")
+            {
+                await _navigationService.NavigateAsync(pageName);
+            }
+            else if (pageName == "CreateAccountPage")
+            {
+                await _navigationService.NavigateAsync(pageName);
+            }
+            else if (pageName == "ExplanationAboutAppPage")
+            {
+                await _navigationService.NavigateAsync(pageName);
+            }
+            else if (pageName == "LoginPage")
+            {
+
+            }
+        }
+    }
+}
