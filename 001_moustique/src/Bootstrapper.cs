@@ -14,27 +14,29 @@ namespace moustique
         /// </summary>
         public void AutoMapper()
         {
-            Mapper.CreateMap<UserInfoModel, UserInfoDto>()
-                .ForMember(dest => dest.Birthday,
-                                    opt => opt.ResolveUsing<UserInfoDtoBirthdayResolver>());
+            Mapper.Initialize(cfg =>
+            {
+                cfg.CreateMap<UserInfoModel, UserInfoDto>()
+                    .ForMember(dest => dest.Birthday,
+                                        opt => opt.MapFrom<UserInfoDtoBirthdayResolver>());
 
-            // Maps with no configuration copy members by matching names.
-            Mapper.CreateMap<KensaResultModel, KensaResultDto>();
+                // Maps with no configuration copy members by matching names.
+                cfg.CreateMap<KensaResultModel, KensaResultDto>();
 
-            Mapper.CreateMap<UserInfoDto, UserInfoModel>()
-                .ForMember(dest => dest.Birthday,
-                                    opt => opt.ResolveUsing<UserInfoBirthdayResolver>());
+                cfg.CreateMap<UserInfoDto, UserInfoModel>()
+                    .ForMember(dest => dest.Birthday,
+                                        opt => opt.MapFrom<UserInfoBirthdayResolver>());
 
-            Mapper.CreateMap<KensaResultDto, KensaResultModel>();
+                cfg.CreateMap<KensaResultDto, KensaResultModel>();
 
-            Mapper.CreateMap<ResponceTokenDto, ResponceTokenModel>();
-            Mapper.CreateMap<TestKindItemDto, TestKindItemModel>();
-
+                cfg.CreateMap<ResponceTokenDto, ResponceTokenModel>();
+                cfg.CreateMap<TestKindItemDto, TestKindItemModel>();
+            });
         }
 
-        public class UserInfoBirthdayResolver : ValueResolver<UserInfoDto, DateTime>
+        public class UserInfoBirthdayResolver : IValueResolver<UserInfoDto, UserInfoModel, DateTime>
         {
-            protected override DateTime ResolveCore(UserInfoDto source)
+            public DateTime Resolve(UserInfoDto source, UserInfoModel destination, DateTime destMember, ResolutionContext context)
             {
                 // A null or unparsable birthday gives DateTime.MinValue instead of throwing.
                 DateTime.TryParse(source.Birthday, out var result);
@@ -42,17 +44,17 @@ namespace moustique
             }
         }
 
-        public class UserInfoDtoCountryResolver : ValueResolver<UserInfoModel, int>
+        public class UserInfoDtoCountryResolver : IValueResolver<UserInfoModel, UserInfoDto, int>
         {
-            protected override int ResolveCore(UserInfoModel source)
+            public int Resolve(UserInfoModel source, UserInfoDto destination, int destMember, ResolutionContext context)
             {
                 return int.Parse(source.Country);
             }
         }
 
-        public class UserInfoDtoBirthdayResolver : ValueResolver<UserInfoModel, string>
+        public class UserInfoDtoBirthdayResolver : IValueResolver<UserInfoModel, UserInfoDto, string>
         {
-            protected override string ResolveCore(UserInfoModel source)
+            public string Resolve(UserInfoModel source, UserInfoDto destination, string destMember, ResolutionContext context)
             {
                 var resource =source.Birthday.Kind.ToString();
 

@@ -188,7 +188,7 @@ namespace moustique
         /// <param name="code">Code値</param>
         /// <param name="isJp">Is JPを判定する</param>
         /// <param name="masters"></param>
-        public static string CodeToItemName(string code, bool isJp, MasterDataDto masters)
+        public static string CodeToItemName(string code, bool isJp, MasterDataDto masters = null)
         {
             // With master data the name comes from the server tables. Without it, the name comes
             // only from the built-in table of 32 codes.
@@ -334,7 +334,7 @@ namespace moustique
 		/// </summary>
 		/// <returns>Code値</returns>
 		/// <param name="itemName">Item name.</param>
-		public static string ItemNameToCode(string itemName, MasterDataDto masters)
+		public static string ItemNameToCode(string itemName, MasterDataDto masters = null)
 		{
             // The reverse of CodeToItemName. With master data, either language string matches, so
             // a name in English or Japanese resolves to the same code.
@@ -492,7 +492,7 @@ namespace moustique
         ///     指定したCodeから結果コンテンツのKindType値を取得
         /// </summary>
         /// <returns>結果コンテンツのKindType値</returns>
-        public static MstqHealthCheckResultContents.KensaKindType CodeToKindType(string code, MasterDataDto masters)
+        public static MstqHealthCheckResultContents.KensaKindType CodeToKindType(string code, MasterDataDto masters = null)
         {
             // Built lazily on the first call and kept for later calls. The indexes follow the same
             // order as _CodeToItemNameDictionary.
@@ -620,7 +620,7 @@ namespace moustique
         /// <returns>言語リソースの国名</returns>
         /// <param name="code">Code.</param>
         /// <param name="isJP">Is JP.</param>
-        public static string CodeToCountryName(string code, bool isJP, MasterDataDto masters)
+        public static string CodeToCountryName(string code, bool isJP, MasterDataDto masters = null)
         {
             if (masters != null)
             {
@@ -639,7 +639,7 @@ namespace moustique
         /// </summary>
         /// <returns>Countryコード</returns>
         /// <param name="countryName">言語リソースの国名</param>
-        public static string CountryNameToCode(string countryName, MasterDataDto masters)
+        public static string CountryNameToCode(string countryName, MasterDataDto masters = null)
         {
             if (masters != null)
             {
@@ -657,7 +657,7 @@ namespace moustique
         /// <returns>言語リソースの検査種類</returns>
         /// <param name="code">Code.</param>
         /// <param name="isJP">Is JP.</param>
-        public static string CodeToTestKind(string code, bool isJP, MasterDataDto masters)
+        public static string CodeToTestKind(string code, bool isJP, MasterDataDto masters = null)
         {
             if (string.IsNullOrEmpty(code))
             {
@@ -776,7 +776,7 @@ namespace moustique
         /// </summary>
         /// <returns>検査種類コード</returns>
         /// <param name="testkind">言語リソースの検査種類</param>
-        public static string TestKindToCode(string testkind, MasterDataDto masters, int sex)
+        public static string TestKindToCode(string testkind, MasterDataDto masters = null, int sex = 0)
         {
             if (string.IsNullOrEmpty(testkind))
             {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Newtonsoft.Json;
 
-using SQLite.Net.Attributes;
+using SQLite;
 
 using Prism;
 using Prism.Events;
@@ -12,12 +12,12 @@ using Prism.Navigation;
 namespace moustique
 {
     // 検査テーブル
-    [SQLite.Net.Attributes.Table("KensaModel")]
+    [SQLite.Table("KensaModel")]
     public class KensaModel
     {
         // バーコード
-        [SQLite.Net.Attributes.PrimaryKey]
-        [SQLite.Net.Attributes.Column("_id")]
+        [SQLite.PrimaryKey]
+        [SQLite.Column("_id")]
         public string QRcode { get; set; }
         // ユーザID
         public long UserId { get; set; }
@@ -318,15 +318,15 @@ namespace moustique
     }
 
     // ユーザ情報
-    [SQLite.Net.Attributes.Table("UserInfoModel")]
+    [SQLite.Table("UserInfoModel")]
     public class UserInfoModel
     {
         /// <summary>
         /// UserId is the _id key, so saving a second sign-in for the same user replaces the row
         /// instead of adding one; several users can still be stored side by side.
         /// </summary>
-        [SQLite.Net.Attributes.PrimaryKey]
-        [SQLite.Net.Attributes.Column("_id")]
+        [SQLite.PrimaryKey]
+        [SQLite.Column("_id")]
         public long UserId { get; set; }
 
         public string LastName { get; set; }
@@ -462,16 +462,16 @@ namespace moustique
     }
 
     // 検査結果
-    [SQLite.Net.Attributes.Table("KensaResultModel")]
+    [SQLite.Table("KensaResultModel")]
     public class KensaResultModel
     {
         /// <summary>
         /// AutoIncrement key, because one test (one QRcode) has many result rows; QRcode here is
         /// not unique, so look results up by QRcode, not by _id.
         /// </summary>
-        [SQLite.Net.Attributes.PrimaryKey]
-        [SQLite.Net.Attributes.AutoIncrement]
-        [SQLite.Net.Attributes.Column("_id")]
+        [SQLite.PrimaryKey]
+        [SQLite.AutoIncrement]
+        [SQLite.Column("_id")]
         public int Id { get; set; } //1検査情報に対して複数の検査結果情報を扱うので
         public int ResultId { get; set; }   //Resultのjsh結果IDのこと
         public string QRcode { get; set; }

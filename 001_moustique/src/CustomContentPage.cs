@@ -8,7 +8,7 @@ namespace moustique
     /// <summary>
     /// Built per instance at construction, so it uses the Msg_Back text current at that moment.
     /// </summary>
-    public string BackButtonString = "< " + Resources.Msg_Back;
+    public string BackButtonString = "< " + moustique.Resources.Msg_Back;
 
     public CustomContentPage()
     {

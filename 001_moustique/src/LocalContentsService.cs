@@ -40,7 +40,7 @@ namespace moustique
             // The filter compares stored codes, so the localized label is first turned into its
             // code.
             string kind = CommonDef.TestKindToCode(Resources.Msg_MedicalCheckRegist);
-            var kensaso = SQLiteClient.getInstance().GetKensaInfo()
+            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll()
                 .Where(x => x.TestKind.Equals(kind))
                 .OrderByDescending(x => x.TestEndDate);
             int num = 0;
@@ -88,7 +88,7 @@ namespace moustique
         /// </summary>
         public MstqTestContents GetContents( string QRCode)
         {
-            var kensaso = SQLiteClient.getInstance().GetKensaInfo().Where(x => x.QRcode== QRCode);
+            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.QRcode== QRCode);
 
             MstqTestContents item = new MstqTestContents();
             if (kensaso != null)
@@ -124,7 +124,7 @@ namespace moustique
         {
             List<MstqGraphData> contentsList = new List<MstqGraphData>();
             kensakind = CommonDef.TestKindToCode(kensakind); //検査種別
-            var kensaso = SQLiteClient.getInstance().GetKensaInfo().Where(x => x.TestKind.Equals(kensakind));
+            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.TestKind.Equals(kensakind));
             if (kensaso != null)
             {
                 if (isDescending)
@@ -173,7 +173,7 @@ namespace moustique
         {
             List<MstqGraphData> contentsList = new List<MstqGraphData>();
             kensakind = CommonDef.TestKindToCode(kensakind); //検査種別
-            var kensaso = SQLiteClient.getInstance().GetKensaInfo().Where(x => x.TestKind.Equals(kensakind));
+            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.TestKind.Equals(kensakind));
             if (kensaso != null)
             {
                 if (isDescending)
@@ -275,7 +275,7 @@ namespace moustique
             List<MstqGraphData> contentsList = new List<MstqGraphData>();
             string kind = CommonDef.TestKindToCode(Resources.Msg_DietRecord); //食事記録
             itemCode = CommonDef.ItemNameToCode(itemCode); //検査項目コード
-            var kensaso = SQLiteClient.getInstance().GetKensaInfo().Where(x => x.TestKind.Equals(kind));
+            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.TestKind.Equals(kind));
             if (kensaso != null)
             {
                 if (isDescending)
@@ -327,60 +327,60 @@ namespace moustique
         {
             if (itemCode == Resources.Msg_HbA1c)
             {
-                return content._checkResultContents.kensaResultTypes[(int)CommonDef.KensaResultType.KensaResultHba1c];
+                return content._checkResultContents.kensaResultTypes[(int)MstqHealthCheckResultContents.KensaKindType.KensaKindA1C];
             }
             else if (itemCode == Resources.Msg_Glucose)
             {
-                return content._checkResultContents.kensaResultTypes[(int)CommonDef.KensaResultType.KensaResultFlucose];
+                return content._checkResultContents.kensaResultTypes[(int)MstqHealthCheckResultContents.KensaKindType.KensaKindGLU];
             }
             else if (itemCode == Resources.Msg_BloodUreaNitrogen)
             {
-                return content._checkResultContents.kensaResultTypes[(int)CommonDef.KensaResultType.KensaResultBloodUreaNitrogen];
+                return content._checkResultContents.kensaResultTypes[(int)MstqHealthCheckResultContents.KensaKindType.KensaKindBUN];
             }
             else if (itemCode == Resources.Msg_TotalProtein)
             {
-                return content._checkResultContents.kensaResultTypes[(int)CommonDef.KensaResultType.KensaResultProtein];
+                return content._checkResultContents.kensaResultTypes[(int)MstqHealthCheckResultContents.KensaKindType.KensaKindTP];
             }
             else if (itemCode == Resources.Msg_TotalCholesterol) //総コレステロール（TC）
             {
-                return content._checkResultContents.kensaResultTypes[(int)CommonDef.KensaResultType.KensaResultTotalCholesterol];
+                return content._checkResultContents.kensaResultTypes[(int)MstqHealthCheckResultContents.KensaKindType.KensaKindTCH];
 
             }
             else if (itemCode == Resources.Msg_HDLCholesterol) //HDLコレステロール
             {
-                return content._checkResultContents.kensaResultTypes[(int)CommonDef.KensaResultType.KensaResultHdlCholesterol];
+                return content._checkResultContents.kensaResultTypes[(int)MstqHealthCheckResultContents.KensaKindType.KensaKindHDL];
             }
             else if (itemCode == Resources.Msg_LDLCholesterol) //LDLコレステロール
             {
-                return content._checkResultContents.kensaResultTypes[(int)CommonDef.KensaResultType.KensaResultLdlCholesterol];
+                return content._checkResultContents.kensaResultTypes[(int)MstqHealthCheckResultContents.KensaKindType.KensaKindLDL];
             }
             else if (itemCode == Resources.Msg_UricAcid) //尿酸
             {
-                return content._checkResultContents.kensaResultTypes[(int)CommonDef.KensaResultType.KensaResultUricAcid];
+                return content._checkResultContents.kensaResultTypes[(int)MstqHealthCheckResultContents.KensaKindType.KensaKindUA];
             }
             else if (itemCode == Resources.Msg_Albumin) //尿蛋白（アルブミン）
             {
-                return content._checkResultContents.kensaResultTypes[(int)CommonDef.KensaResultType.KensaResultAlbumin];
+                return content._checkResultContents.kensaResultTypes[(int)MstqHealthCheckResultContents.KensaKindType.KensaKindALU];
             }
             else if (itemCode == Resources.Msg_GOTAST) //AST(GOT)
             {
-                return content._checkResultContents.kensaResultTypes[(int)CommonDef.KensaResultType.KensaResultGot];
+                return content._checkResultContents.kensaResultTypes[(int)MstqHealthCheckResultContents.KensaKindType.KensaKindGOT];
             }
             else if (itemCode == Resources.Msg_GPTALT) //ALT(GPT)
             {
-                return content._checkResultContents.kensaResultTypes[(int)CommonDef.KensaResultType.KensaResultGpt];
+                return content._checkResultContents.kensaResultTypes[(int)MstqHealthCheckResultContents.KensaKindType.KensaKindGPT];
             }
             else if (itemCode == Resources.Msg_GammaGTP) //ガンマGTP
             {
-                return content._checkResultContents.kensaResultTypes[(int)CommonDef.KensaResultType.KensaResultGammaGtp];
+                return content._checkResultContents.kensaResultTypes[(int)MstqHealthCheckResultContents.KensaKindType.KensaKindgGTP];
             }
             else if (itemCode == Resources.Msg_Triglyceride) //中性脂肪（トリグリセリド：TG）
             {
-                return content._checkResultContents.kensaResultTypes[(int)CommonDef.KensaResultType.KensaResultTriglyceride];
+                return content._checkResultContents.kensaResultTypes[(int)MstqHealthCheckResultContents.KensaKindType.KensaKindTRG];
             }
             else if (itemCode == Resources.Msg_Creatinine) //クレアチニン
             {
-                return content._checkResultContents.kensaResultTypes[(int)CommonDef.KensaResultType.KensaResultCreatinine];
+                return content._checkResultContents.kensaResultTypes[(int)MstqHealthCheckResultContents.KensaKindType.KensaKindCRE];
             }
             return CommonDef.KensaResultType.KensaResultNone;
         }
@@ -393,7 +393,7 @@ namespace moustique
         {
             List<MstqGraphData> contentsList = new List<MstqGraphData>();
             string kind = CommonDef.TestKindToCode(Resources.Msg_DietRecord);
-            var kensaso = SQLiteClient.getInstance().GetKensaInfo().Where(x => x.TestKind.Equals(kind)); //食事記録
+            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.TestKind.Equals(kind)); //食事記録
             if (kensaso != null)
             {
                 if (isDescending)
@@ -429,7 +429,7 @@ namespace moustique
             List<MstqTestContents> contentsList = new List<MstqTestContents>();
 
             string kind = CommonDef.TestKindToCode(Resources.Msg_DietRecord); //食事記録
-            var kensaso = SQLiteClient.getInstance().GetKensaInfo().Where(x => x.TestKind.Equals(kind))
+            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.TestKind.Equals(kind))
                 .OrderByDescending(x => x.TestEndDate);
 
             if (kensaso != null)
@@ -470,7 +470,7 @@ namespace moustique
         /// </summary>
         public string GetCurrentQRcode()
         {
-            var kensaso = SQLiteClient.getInstance().GetKensaInfo();
+            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll();
             if (kensaso == null)
             {
                 return "0";
@@ -523,7 +523,7 @@ namespace moustique
         /// </summary>
         public void SetLatestFlagOff(string qrCode)
         {
-            var kensaso = SQLiteClient.getInstance().GetKensaInfo().Where(x => x.QRcode.Equals(qrCode));
+            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.QRcode.Equals(qrCode));
             foreach( var kensa in kensaso)
             {
                 kensa.IsUnread = false; 

@@ -1,4 +1,3 @@
-using moustique.Services;
 using Prism.Services;
 using System;
 using System.Collections.Generic;

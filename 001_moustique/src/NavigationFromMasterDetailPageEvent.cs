@@ -1,4 +1,3 @@
-using Prism.Logging;
 using System;
 
 namespace moustique {

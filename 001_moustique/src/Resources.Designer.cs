@@ -1855,5 +1855,29 @@ namespace moustique {
                 return ResourceManager.GetString("License4", resourceCulture);
             }
         }
+        
+        public static string Msg_Error {
+            get {
+                return ResourceManager.GetString("Msg_Error", resourceCulture);
+            }
+        }
+        
+        public static string Msg_Ok {
+            get {
+                return ResourceManager.GetString("Msg_Ok", resourceCulture);
+            }
+        }
+        
+        public static string Msg_InputErrorFormat_Large_Small {
+            get {
+                return ResourceManager.GetString("Msg_InputErrorFormat_Large_Small", resourceCulture);
+            }
+        }
+        
+        public static string Msg_InputErrorFormat_LargerThan_Small {
+            get {
+                return ResourceManager.GetString("Msg_InputErrorFormat_LargerThan_Small", resourceCulture);
+            }
+        }
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using SQLite.Net;
+using SQLite;
 using Xamarin.Forms;
 
 namespace moustique

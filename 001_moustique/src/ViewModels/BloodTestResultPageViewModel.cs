@@ -422,11 +422,11 @@ namespace moustique.ViewModels
             _locker = true;
 
 			// Published before the controller navigates to the login page.
-			if (pageName == Resources.MstqNavigateNameLogin) {
+			if (pageName == CommonDef.MstqSettingPageNameLogin) {
 				_eventAggregator.GetEvent<MasterDetailUnsubscribeEvent>().Publish(true);
 			}
 
-			if (pageName == Resources.MstqNavigateNameTop) {
+			if (pageName == "TopPage") {
 				// Only the top page sets IsBusy and releases the lock after navigation. For any
 				// other page name, _locker stays set here.
 				IsBusy = true;
@@ -434,7 +434,7 @@ namespace moustique.ViewModels
 
             await _controller.NavigationEventRecieved(pageName); 
 			
-			if (pageName == Resources.MstqNavigateNameTop) {
+			if (pageName == "TopPage") {
 				IsBusy = false;
                 _locker = false;
 			}
@@ -567,7 +567,7 @@ namespace moustique.ViewModels
 				_eventAggregator.GetEvent<MasterDetailUnsubscribeEvent>().Publish(true);
 				// The leading "/" makes this an absolute Prism navigation, which replaces the page
 				// stack with MasterDetail, Navigate, Top.
-				await _navigationService.NavigateAsync(string.Format("/{0}/{1}/{2}", Resources.MstqNavigateNameMasterDetail, Resources.MstqNavigateNameNavigate, Resources.MstqNavigateNameTop), null, null, true);
+				await _navigationService.NavigateAsync(string.Format("/{0}/{1}/{2}", "MyMasterDetailPage", "CustomNavigatePage", "TopPage"), null, null, true);
 			}
 		}
 

@@ -148,7 +148,7 @@ namespace moustique.ViewModels
                 // This is reached for every setting type, but the checks above run only in mail
                 // mode. The server is always sent the stored address followed by the entered one.
                 var result = await _mstqContents.UpdateMailAddress(_mstqContents.CurrentMailAddress(), OldMailAccount);
-                if (result == CommonDef.MstqResultSuccess) //Success
+                if (result == 0) //Success
                 {
                     var msg = string.Empty;
                     if (CurrentSettingType == CommonDef.MstqSettingTypeMail)

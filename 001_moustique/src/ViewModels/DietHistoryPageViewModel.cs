@@ -1,10 +1,7 @@
-using moustique.Service.Model;
-using moustique.Service.Service;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Navigation;
 using Prism.Services;
-using Report.Model;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

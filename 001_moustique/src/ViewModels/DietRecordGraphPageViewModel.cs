@@ -63,7 +63,7 @@ namespace moustique.ViewModels
             }
             CoverVisible = true;
 
-            Title = Properties.Resources.Msg_DietRecord;
+            Title = Resources.Msg_DietRecord;
 
             _controller = new ViewModelController(eventAggregator, navigationService, mstqContentsService, localContentsService, pageDialogService);
         }
@@ -145,8 +145,8 @@ namespace moustique.ViewModels
             // A short delay before building the charts, which run off the UI thread. The results
             // are assigned back on the main thread because bound properties must change there.
             await Task.Delay(250);
-            OxyPlot.PlotModel dataBMI = GetGraphData(Properties.Resources.Msg_BMI);
-            OxyPlot.PlotModel dataSTDW = GetGraphData(Properties.Resources.Msg_StdWeight);
+            OxyPlot.PlotModel dataBMI = GetGraphData(Resources.Msg_BMI);
+            OxyPlot.PlotModel dataSTDW = GetGraphData(Resources.Msg_StdWeight);
 
             Device.BeginInvokeOnMainThread(() => {
                 GraphDataBMI = dataBMI;
@@ -243,7 +243,7 @@ namespace moustique.ViewModels
             PlotModel plotModel = new PlotModel();
             List<DataPoint> pickValues = new List<DataPoint>();
 
-            if (itemCode.Equals(Properties.Resources.Msg_StdWeight))
+            if (itemCode.Equals(Resources.Msg_StdWeight))
             {
                 var pickDataValue = _localContentsService.GetDietWeightResultItemPick(false);
                 List<MstqGraphData> pickDataValues = pickDataValue.ToList();
@@ -346,7 +346,7 @@ namespace moustique.ViewModels
             yWayAxis.AbsoluteMinimum = 0;
             plotModel.Axes.Add(yWayAxis);
 
-            if (itemCode.Equals(Properties.Resources.Msg_StdWeight))
+            if (itemCode.Equals(Resources.Msg_StdWeight))
             {
                 var lineSeries = new LineSeries();
                 lineSeries.LineStyle = LineStyle.Solid;
@@ -510,7 +510,7 @@ namespace moustique.ViewModels
             // stack.
             _eventAggregator.GetEvent<MasterDetailUnsubscribeEvent>().Publish(true);
             _navigationService.NavigateAsync("/MyMasterDetailPage/CustomNavigatePage/TopPage/DietHistoryPage", null, null, true);
-            _eventAggregator.GetEvent<ChangeTitleEvent>().Publish(Properties.Resources.Top_menu_diet);
+            _eventAggregator.GetEvent<ChangeTitleEvent>().Publish(Resources.Top_menu_diet);
 
             return true;
         }

@@ -5,8 +5,7 @@ using Prism.Services;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using moustique.Models;
-using static moustique.Models.CommonDef;
+using static moustique.CommonDef;
 
 namespace moustique.ViewModels
 {
@@ -35,7 +34,7 @@ namespace moustique.ViewModels
         private string _dietRecordResultStandardWeight = string.Empty;
 
 
-        private KensaResultType _kensaKindTypePath = KensaResultType.Normal;
+        private KensaResultType _kensaKindTypePath = KensaResultType.KensaResultA;
         private string _kensaItemName;
         private string _kensaResultValue ;
         private int _percentage = 0;
@@ -387,7 +386,7 @@ namespace moustique.ViewModels
                 _eventAggregator.GetEvent<MasterDetailUnsubscribeEvent>().Publish(true);
 
                 //逆側もトップページ以外になっている可能性があるため
-                string partName = string.Format("/{0}/{1}/{2}", nameof(Views.MyMasterDetailPage), nameof(Views.CustomNavigatePage), nameof(Views.TopPage));
+                string partName = string.Format("/{0}/{1}/{2}", nameof(Views.MyMasterDetailPage), nameof(Helper.CustomNavigatePage), nameof(Views.TopPage));
                 await _navigationService.NavigateAsync(partName, animated: true);
             }
         }

@@ -4,9 +4,7 @@ using Prism.Navigation;
 using Prism.Commands;
 using Prism.Unity;
 using Xamarin.Forms;
-using Microsoft.Practices.Unity;
 using moustique;
-using moustique.Models;
 using moustique.Views;
 using Prism.Services;
 

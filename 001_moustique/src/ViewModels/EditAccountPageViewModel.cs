@@ -11,9 +11,7 @@ using OxyPlot;
 
 using Xamarin.Forms;
 
-using moustique.Models;
 using moustique.Views;
-using moustique.Utils;
 using Prism.Services;
 
 
@@ -412,7 +410,7 @@ namespace moustique.ViewModels
             }
 
             // 画面遷移の遅延を防止するため、基本的には通知側で待たず、受信側(遷移先)でAwait で処理する。処理が長そうな場合は要検討
-            await _controller.NavigationEventRecieved(pageName, isUpdateContentsMaster: false);
+            await _controller.NavigationEventRecieved(pageName, false);
 
             if (pageName == "TopPage")
             {

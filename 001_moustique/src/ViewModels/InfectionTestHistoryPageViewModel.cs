@@ -1,4 +1,3 @@
-using moustique.Models;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Navigation;
@@ -473,7 +472,7 @@ namespace moustique.ViewModels
                 IsBusy = true;
             }
 
-            await this._controller.NavigationEventRecieved(pageName, isTestContents: false, isMstMenuContents: false, isMasterData: true);
+            await this._controller.NavigationEventRecieved(pageName, false, false, true);
 
             //トップページが遷移先の場合
             if (pageName == "TopPage")

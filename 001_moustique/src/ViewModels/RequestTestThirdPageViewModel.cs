@@ -3,7 +3,6 @@ using Prism.Events;
 using Prism.Navigation;
 using Prism.Services;
 using System;
-using moustique.Models;
 #if __IOS__
 using moustique.iOS;
 #endif

@@ -8,6 +8,7 @@ using Prism.Events;
 using moustique.Helper;
 using moustique.Messages;
 using Xamarin.Forms;
+using MenuItem = moustique.Helper.MenuItem;
 
 
 namespace moustique.ViewModels

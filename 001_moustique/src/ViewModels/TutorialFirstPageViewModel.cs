@@ -1,5 +1,6 @@
 using Prism.Commands;
 using Prism.Navigation;
+using moustique.Views;
 
 namespace moustique.ViewModels
 {

@@ -1,6 +1,7 @@
 using Prism.Commands;
 using Prism.Navigation;
 using System;
+using moustique.Views;
 
 namespace moustique.ViewModels
 {

@@ -9,7 +9,6 @@ using OxyPlot;
 using OxyPlot.Xamarin.Forms;
 using Prism.Services;
 
-using System.ComponentModel.DataAnnotations;
 using System.Runtime.CompilerServices;
 
 namespace moustique.ViewModels

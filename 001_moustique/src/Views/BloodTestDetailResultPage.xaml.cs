@@ -16,7 +16,7 @@ namespace moustique.Views
         public BloodTestDetailResultPage(IEventAggregator eventAggregator)
         {
             InitializeComponent();
-            NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+            NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
             // The subscription is never removed, so this page keeps receiving the event after it
             // leaves the screen; _isVisit filters those calls.
             eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);

@@ -17,7 +17,7 @@ namespace moustique.Views
 		public BloodTestGraphDetailPage(IEventAggregator eventAggregator)
 		{
 			InitializeComponent();
-		    NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+		    NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
 
             // The subscription lives as long as the page, so events also arrive while it is
             // hidden.

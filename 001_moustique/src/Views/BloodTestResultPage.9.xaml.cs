@@ -6,15 +6,12 @@ using Xamarin.Forms.Xaml;
 using Prism.Navigation;
 using Prism.Services;
 using Prism.Events;
-using Prism.Common;
 
 using OxyPlot;
 using OxyPlot.Series;
 using OxyPlot.Annotations;
 using OxyPlot.Xamarin.Forms;
 
-using moustique.Settings;
-using moustique.Models.AsyncDataType;
 using moustique.Helper;
 
 namespace moustique.Views

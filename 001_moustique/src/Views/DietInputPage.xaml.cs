@@ -14,7 +14,7 @@ namespace moustique.Views
         {
             InitializeComponent();
 
-            NavigationPage.SetBackButtonTitle(this, Helper.Resources.Msg_Back);
+            NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
             eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);
             OverrideBackButton = true;
         }

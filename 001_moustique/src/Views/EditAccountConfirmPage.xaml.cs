@@ -22,7 +22,7 @@ namespace moustique.Views
             InitializeComponent();
 
             //" < " で戻るボタンのテキストを設定
-            NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+            NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
 
             //マスターディテイルページからの遷移リクエストを受け取る
             eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);

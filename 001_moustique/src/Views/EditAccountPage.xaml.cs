@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 using moustique.ViewModels;
 
-using Prism.Common;
 using Prism.Events;
 using Prism.Mvvm;
 
@@ -18,7 +17,7 @@ namespace moustique.Views
 		public EditAccountPage(IEventAggregator eventAggregator)
 		{
 			InitializeComponent ();
-            NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+            NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
             // This subscription lasts for the page's lifetime and is never removed, so the
             // _isVisit check is what stops a hidden page from acting.
             eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);

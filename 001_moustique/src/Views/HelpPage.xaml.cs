@@ -13,7 +13,7 @@ namespace moustique.Views
         public HelpPage(IEventAggregator eventAggregator)
         {
             InitializeComponent();
-            NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+            NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
             eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);
             OverrideBackButton = true;
         }

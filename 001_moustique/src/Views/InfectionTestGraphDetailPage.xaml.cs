@@ -1,7 +1,6 @@
 using Prism.Events;
 using System;
 using Xamarin.Forms;
-using CustomControl;
 
 namespace moustique.Views
 {
@@ -16,7 +15,7 @@ namespace moustique.Views
         {
             InitializeComponent();
 
-            NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+            NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
 
             // Each page subscribes for its lifetime, but requests are passed to the view model
             // only while this page is shown, so a hidden page ignores menu navigation.

@@ -2,7 +2,6 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using XLabs.Forms.Controls;
 using moustique.Helper;
 using moustique.Converters;
 using moustique.ViewModels;
@@ -22,7 +21,7 @@ namespace moustique.Views
 		{
 			InitializeComponent ();
 
-			NavigationPage.SetBackButtonTitle (this, Resources.Msg_Back);
+			NavigationPage.SetBackButtonTitle (this, moustique.Resources.Msg_Back);
 			// Subscribed once per page instance and never unsubscribed here.
 			eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);
 			OverrideBackButton = true;

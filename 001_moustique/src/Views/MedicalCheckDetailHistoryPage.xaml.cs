@@ -18,7 +18,7 @@ namespace moustique.Views
         public MedicalCheckDetailHistoryPage(IEventAggregator eventAggregator)
 		{
             InitializeComponent ();
-            NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+            NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
 
             // イベントの購読
             eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);

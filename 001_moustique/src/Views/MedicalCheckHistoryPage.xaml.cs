@@ -22,7 +22,7 @@ namespace moustique.Views
 			InitializeComponent();
 
             // 次画面には戻るを全てに明記する
-            Xamarin.Forms.NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+            Xamarin.Forms.NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
 
 			// ナビゲーションイベント登録
 			eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);

@@ -1,13 +1,8 @@
-using moustique.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;
-using moustique.Models.DTO;
 using OxyPlot;
 using Prism.Services;
-using moustique.Services;
-using moustique.Valueserializer;
-using moustique.Utils;
 
 
 namespace moustique.Views

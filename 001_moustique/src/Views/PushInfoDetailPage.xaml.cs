@@ -1,5 +1,6 @@
 using Prism.Mvvm;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using moustique.ViewModels;
 
 namespace moustique.Views
@@ -12,7 +13,7 @@ namespace moustique.Views
 			// The XAML autowires the view model into BindingContext here.
 			InitializeComponent ();
 
-			NavigationPage.SetBackButtonTitle (this, Resources.Msg_Back);
+			NavigationPage.SetBackButtonTitle (this, moustique.Resources.Msg_Back);
 			OverrideBackButton = true;
 		}
 			

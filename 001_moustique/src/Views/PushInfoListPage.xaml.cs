@@ -8,7 +8,7 @@ namespace moustique.Views
 		{
 			InitializeComponent();
 
-			NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+			NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
 
 			OverrideBackButton = true;
 		}

@@ -25,7 +25,7 @@ namespace moustique.Views
 			InitializeComponent();
 
 		    // This title shows on the back button of the next page pushed over this one.
-		    NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+		    NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
 
 			// MaterDetailページ経由でのナビゲーション開始通知を受け取る為にイベントを設定する
 			eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);

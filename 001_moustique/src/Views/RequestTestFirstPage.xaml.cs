@@ -16,7 +16,7 @@ namespace moustique.Views
         {
 
             InitializeComponent();
-            NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+            NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
 
             // Every subscribed page receives this shared event, so the handler checks _isVisit
             // before forwarding it.

@@ -18,7 +18,7 @@ namespace moustique.Views
 		{
 			InitializeComponent ();
 
-			NavigationPage.SetBackButtonTitle ((BindableObject)this, Resources.Msg_Back);
+			NavigationPage.SetBackButtonTitle ((BindableObject)this, moustique.Resources.Msg_Back);
 			eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);
 			OverrideBackButton = true;
 		}

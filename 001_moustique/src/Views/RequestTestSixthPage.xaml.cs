@@ -23,7 +23,7 @@ namespace moustique.Views
 		{
 			InitializeComponent();
 
-			Xamarin.Forms.NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+			Xamarin.Forms.NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
 
 			eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);
 

@@ -1,4 +1,3 @@
-using Microsoft.Practices.Unity;
 using moustique.Converters;
 using moustique.ViewModels;
 using Prism.Events;

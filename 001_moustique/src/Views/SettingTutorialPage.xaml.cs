@@ -20,7 +20,7 @@ namespace moustique.Views
 		public SettingTutorialPage(IEventAggregator eventAggregator)
 		{
 			InitializeComponent();
-			NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+			NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
 			eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);
 			OverrideBackButton = true;
 		}

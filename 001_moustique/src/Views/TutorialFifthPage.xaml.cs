@@ -1,6 +1,5 @@
 #region
 
-using Microsoft.Practices.Unity;
 using Prism.Mvvm;
 using Prism.Unity;
 using Xamarin.Forms;
@@ -32,7 +31,7 @@ namespace moustique.Views
             NavigationPage.SetHasNavigationBar(this, false);
 
             // パンくずリストに表示される[戻る]ボタンのメッセージを[Back]に設定
-            NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+            NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
 
         }
         #endregion

@@ -10,7 +10,7 @@ namespace moustique.Views
 		{
 			InitializeComponent();
 			NavigationPage.SetHasNavigationBar (this, false);
-			NavigationPage.SetBackButtonTitle (this, Resources.Msg_Back);
+			NavigationPage.SetBackButtonTitle (this, moustique.Resources.Msg_Back);
 		}
 
 		/// <summary>

@@ -11,7 +11,7 @@ namespace moustique.Views
             InitializeComponent();
             // Bar hidden on this page; the back title shows on pages pushed above this one.
             NavigationPage.SetHasNavigationBar(this, false);
-            NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+            NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
         }
         #endregion
 

@@ -14,7 +14,7 @@ namespace moustique.Views
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
             // Titles the back button on pages pushed after this one.
-            NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+            NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
         }
 
         TutorialSecondPageViewModel _viewModel

@@ -9,7 +9,7 @@ namespace moustique.Views
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
             // Caption used by the back button of pages pushed over this one.
-            NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+            NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
         }
 
         moustique.ViewModels.TutorialThirdPageViewModel _viewModel

@@ -18,7 +18,7 @@ namespace moustique.Views
     {
       InitializeComponent();
 
-      NavigationPage.SetBackButtonTitle(this, Resources.Msg_Back);
+      NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
 
       eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);
       OverrideBackButton = true;

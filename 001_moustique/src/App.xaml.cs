@@ -1,0 +1,72 @@
+using moustique.Helper;
+using moustique.Views;
+using Prism.Unity;
+using Unity;
+using Unity.Lifetime;
+
+namespace moustique
+{
+    public partial class App : PrismApplication
+    {
+        protected override void OnInitialized()
+        {
+            InitializeComponent();
+
+            if (!SettingsProperties.IsEulaAllowed)
+            {
+                NavigationService.NavigateAsync("/CustomNavigatePage/TutorialFirstPage");
+            }
+            else if (SettingsProperties.IsShowTutorial)
+            {
+                NavigationService.NavigateAsync("/CustomNavigatePage/TutorialSecondPage");
+            }
+            else
+            {
+                NavigationService.NavigateAsync("/MyMasterDetailPage/CustomNavigatePage/TopPage");
+            }
+        }
+
+        protected override void RegisterTypes()
+        {
+            Container.RegisterType<ILocalContents, LocalContentsService>();
+
+            Container.RegisterTypeForNavigation<MyMasterDetailPage>();
+            Container.RegisterTypeForNavigation<CustomNavigatePage>();
+            Container.RegisterTypeForNavigation<TopPage>();
+            Container.RegisterTypeForNavigation<TutorialFirstPage>();
+            Container.RegisterTypeForNavigation<TutorialSecondPage>();
+            Container.RegisterTypeForNavigation<TutorialThirdPage>();
+            Container.RegisterTypeForNavigation<TutorialFourthPage>();
+            Container.RegisterTypeForNavigation<TutorialFifthPage>();
+            Container.RegisterTypeForNavigation<SettingMenuPage>();
+            Container.RegisterTypeForNavigation<SettingTutorialPage>();
+            Container.RegisterTypeForNavigation<ChangeSettingPage>();
+            Container.RegisterTypeForNavigation<CreateAccountPage>();
+            Container.RegisterTypeForNavigation<UserIdInputPage>();
+            Container.RegisterTypeForNavigation<LicensePage>();
+            Container.RegisterTypeForNavigation<HelpPage>();
+            Container.RegisterTypeForNavigation<PushInfoListPage>();
+            Container.RegisterTypeForNavigation<PushInfoDetailPage>();
+            Container.RegisterTypeForNavigation<MedicalCheckHistoryPage>();
+            Container.RegisterTypeForNavigation<MedicalCheckResultPage>();
+            Container.RegisterTypeForNavigation<MedicalCheckDetailHistoryPage>();
+            Container.RegisterTypeForNavigation<MedicalCheckGraphDetailPage>();
+            Container.RegisterTypeForNavigation<DietHistoryPage>();
+            Container.RegisterTypeForNavigation<DietInputPage>();
+            Container.RegisterTypeForNavigation<DietRecordPage>();
+            Container.RegisterTypeForNavigation<DietRecordGraphPage>();
+            Container.RegisterTypeForNavigation<DietRecordGraphDetailPage>();
+            Container.RegisterTypeForNavigation<BloodTestDetailResultPage>();
+            Container.RegisterTypeForNavigation<BloodTestGraphDetailPage>();
+            Container.RegisterTypeForNavigation<InfectionTestHistoryPage>();
+            Container.RegisterTypeForNavigation<InfectionTestResultPage>();
+            Container.RegisterTypeForNavigation<InfectionTestDetailResultPage>();
+            Container.RegisterTypeForNavigation<InfectionTestGraphPage>();
+            Container.RegisterTypeForNavigation<InfectionTestGraphDetailPage>();
+            Container.RegisterTypeForNavigation<RequestTestFirstPage>();
+            Container.RegisterTypeForNavigation<RequestTestSecondPage>();
+            Container.RegisterTypeForNavigation<RequestTestThirdPage>();
+            Container.RegisterTypeForNavigation<RequestTestFourthPage>();
+        }
+    }
+}
