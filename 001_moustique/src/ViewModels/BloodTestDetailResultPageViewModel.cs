@@ -93,6 +93,8 @@ namespace moustique.ViewModels
 
         public DelegateCommand LoginButtonClickedCommand { get; set; }
 
+        public DelegateCommand KensaRequestClickedCommand { get; set; }
+
         public BloodTestDetailResultPageViewModel(
             IEventAggregator eventAggregator
           , INavigationService navigationService
@@ -111,6 +113,7 @@ namespace moustique.ViewModels
             _eventAggregator.GetEvent<SelectedCategoryEvent>().Subscribe(OnSelectedCategoryEventReceived);
             _eventAggregator.GetEvent<TestKindNotifyEvent>().Subscribe(OnCurrentTestKindEventReceived);
             _eventAggregator.GetEvent<LoginCompletedEvent>().Subscribe(LoginCompleted);
+            KensaRequestClickedCommand = new DelegateCommand(KensaRequestClicked);
 
             UserInfoModel userInfo = _mstqContentsService.GetUserInfo();
 

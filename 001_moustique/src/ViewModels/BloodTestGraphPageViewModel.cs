@@ -256,6 +256,7 @@ namespace moustique.ViewModels
 
 			LoginButtonClickedCommand = new DelegateCommand(LoginButtonClicked);
 			ResultDetailTabClickedCommand = new DelegateCommand(DetailTabClicked);
+			KensaRequestClickedCommand = new DelegateCommand(KensaRequestClicked);
 
 			if (_currentItem != null)
 			{
@@ -335,6 +336,8 @@ namespace moustique.ViewModels
 		public DelegateCommand LoginButtonClickedCommand { get; set; }
 
 		public DelegateCommand ResultDetailTabClickedCommand { get; set; }
+
+		public DelegateCommand KensaRequestClickedCommand { get; set; }
 
 		public DelegateCommand<ResultListItem> ItemTappedCommand { get; set; }
 

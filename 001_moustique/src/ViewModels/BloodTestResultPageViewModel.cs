@@ -180,6 +180,7 @@ namespace moustique.ViewModels
 			LoginButtonClickedCommand = new DelegateCommand(LoginButtonClicked);
             ResultGraphTabClickedCommand = new DelegateCommand(GraphTabClicked);
             ItemTappedCommand = new DelegateCommand<ResultListItem>(ItemTapped);
+            KensaRequestClickedCommand = new DelegateCommand(KensaRequestClicked);
 
             if (_currentItem != null)
             {
@@ -197,6 +198,7 @@ namespace moustique.ViewModels
 		public DelegateCommand LoginButtonClickedCommand { set; get; }
         public DelegateCommand ResultGraphTabClickedCommand { set; get; }
         public DelegateCommand<ResultListItem> ItemTappedCommand { set; get; }
+        public DelegateCommand KensaRequestClickedCommand { set; get; }
                 
         async void LoginButtonClicked() {
             if (_locker)

@@ -68,6 +68,7 @@ namespace moustique.ViewModels
             _eventAggregator.GetEvent<SelectedTestItemEvent>().Subscribe(OnSelectedTestItemEventReceived);
             _eventAggregator.GetEvent<TestKindNotifyEvent>().Subscribe(OnCurrentTestKindEventReceived);
             _eventAggregator.GetEvent<LoginCompletedEvent>().Subscribe(LoginCompleted);
+            KensaRequestClickedCommand = new DelegateCommand(KensaRequestClicked);
 
             var userInfo = _mstqContentsService.GetUserInfo();
             LoginBtnVisible = CommonDef.GetLoginButtonVisibility(userInfo, _mstqContentsService.IsLogin());
@@ -151,6 +152,11 @@ namespace moustique.ViewModels
             }
         }
         public DelegateCommand LoginButtonClickedCommand
+        {
+            get;
+            set;
+        }
+        public DelegateCommand KensaRequestClickedCommand
         {
             get;
             set;

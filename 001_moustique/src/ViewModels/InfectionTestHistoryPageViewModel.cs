@@ -72,6 +72,8 @@ namespace moustique.ViewModels
         public DelegateCommand<HistoryListItem> ItemTappedCommand { get; set; }
 
         public DelegateCommand LoginButtonClickedCommand { get; set; }
+
+        public DelegateCommand KensaRequestClickedCommand { get; set; }
         /// <summary>
         /// 画面遷移のサービスを保持しておくフィールド
         /// </summary>
@@ -123,6 +125,7 @@ namespace moustique.ViewModels
             _eventAggregator.GetEvent<LoginCompletedEvent>().Subscribe(LoginCompleted);
             _eventAggregator.GetEvent<SelectedCategoryEvent>().Subscribe(OnSelectedCategoryReceived);
             LoginButtonClickedCommand = new DelegateCommand(LoginButtonClicked);
+            KensaRequestClickedCommand = new DelegateCommand(KensaRequestClicked);
 
             ItemTappedCommand = new DelegateCommand<HistoryListItem>(this.ItemTapped);
 

@@ -91,6 +91,8 @@ namespace moustique.ViewModels
             CancelButtonClickedCommand = new DelegateCommand(CancelButtonClicked);
             ForgetPasswordButtonClickedCommand = new DelegateCommand(ForgetPasswordButtonClicked);
             RegistButtonClickedCommand = new DelegateCommand(RegistButtonClicked);
+            CreateAccountButtonClickedCommand = new DelegateCommand(CreateAccountButtonClicked);
+            UserIDButtonClickedCommand = new DelegateCommand(UserIDButtonClicked);
             // The command set here is replaced again in OnAppearing once a view type is known.
             _controller = new ViewModelController(eventAggregator, navigationService, mstqContents, pageDialogService);
 
@@ -296,6 +298,16 @@ namespace moustique.ViewModels
         /// 新規登録ボタンが押下された時のコマンド
         /// </summary>
         public DelegateCommand RegistButtonClickedCommand { get; set; }
+
+        /// <summary>
+        /// アカウント作成ボタンが押下された時のコマンド
+        /// </summary>
+        public DelegateCommand CreateAccountButtonClickedCommand { get; set; }
+
+        /// <summary>
+        /// ユーザーIDボタンが押下された時のコマンド
+        /// </summary>
+        public DelegateCommand UserIDButtonClickedCommand { get; set; }
 
         /// <summary>
         /// 設定変更のイベント購読

@@ -112,6 +112,7 @@ namespace moustique.ViewModels
 			LoginButtonClickedCommand = new DelegateCommand(LoginButtonClicked);
 			ItemTappedCommand = new DelegateCommand<TopPageMenuItem>(ItemTapped);
 			RefreshCommand = DelegateCommand.FromAsyncHandler(Refresh);
+			KensaRequestClickedCommand = new DelegateCommand(KensaRequestClicked);
 
 			// 現在ログインしているかチェックする
 			var data = _mstqContentsService.GetUserInfo();
@@ -204,6 +205,11 @@ namespace moustique.ViewModels
 			_locker = true;
 			await _controller.LoginButtonClickedEvent();
 		}
+
+		/// <summary>
+		/// 検査依頼ボタンのクリック時のコマンド
+		/// </summary>
+		public DelegateCommand KensaRequestClickedCommand { get; set; }
 
 		private async void KensaRequestClicked()
 		{
