@@ -1864,7 +1864,8 @@ namespace moustique {
         
         public static string Msg_Ok {
             get {
-                return ResourceManager.GetString("Msg_Ok", resourceCulture);
+                // .resx names must differ in more than case, so this reads the Msg_OK text.
+                return ResourceManager.GetString("Msg_OK", resourceCulture);
             }
         }
         
