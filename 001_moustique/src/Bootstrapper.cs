@@ -16,6 +16,9 @@ namespace moustique
         {
             Mapper.Initialize(cfg =>
             {
+                // Names are matched whole: splitting them (LastNameSpel -> LastName.Spel) makes AutoMapper 8
+                // probe string's members through Enumerable's generic extensions, which .NET 7+ refuses.
+                cfg.DestinationMemberNamingConvention = new LowerUnderscoreNamingConvention();
                 cfg.CreateMap<UserInfoModel, UserInfoDto>()
                     .ForMember(dest => dest.Birthday,
                                         opt => opt.MapFrom<UserInfoDtoBirthdayResolver>());

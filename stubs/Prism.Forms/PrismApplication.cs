@@ -6,6 +6,7 @@ using Prism.Mvvm;
 using Prism.Navigation;
 using Prism.Services;
 using Unity;
+using Unity.Injection;
 using Unity.Lifetime;
 using Unity.Resolution;
 using Xamarin.Forms;
@@ -43,6 +44,9 @@ namespace Prism.Unity
         public static IUnityContainer RegisterTypeForNavigation<TView>(this IUnityContainer container, string name = null) where TView : Page
         {
             PageNavigationRegistry.Register(name ?? typeof(TView).Name, typeof(TView));
+            // A navigation page gets its pages from the path, not a root page from the container.
+            if (typeof(NavigationPage).IsAssignableFrom(typeof(TView)))
+                container.RegisterType<TView>(new InjectionConstructor());
             return container;
         }
     }
