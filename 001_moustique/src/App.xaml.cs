@@ -29,6 +29,7 @@ namespace moustique
         protected override void RegisterTypes()
         {
             Container.RegisterType<ILocalContents, LocalContentsService>();
+            Container.RegisterType<IMstqContents, MstqContentsService>(new ContainerControlledLifetimeManager());
 
             Container.RegisterTypeForNavigation<MyMasterDetailPage>();
             Container.RegisterTypeForNavigation<CustomNavigatePage>();

@@ -163,7 +163,7 @@ namespace moustique
         public static readonly string MstqHIVAgAb = "00020400000000";
 
 		//通信用定義
-		public static readonly string HostUri = "https://mobile.service.example/";
+		public static readonly string HostUri = Environment.GetEnvironmentVariable("MSTQ_HOST_URI") ?? "https://mobile.service.example/";
 		public static readonly string RestLogin = "/v1/login";
 		public static readonly string RestLogout = "/v1/logout";
 		public static readonly string RestGetUser = "/v1/user";
