@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics.Metrics;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
@@ -23,6 +24,8 @@ namespace DeviceStandIn
         readonly List<Page> _shown = new List<Page>();
         readonly List<string> _notes = new List<string>();
         int _pendingOperations;
+        int _activeRequests;
+        readonly MeterListener _requests = new MeterListener();
         long _lastWork = Environment.TickCount64;
         volatile bool _working;
 
@@ -33,12 +36,19 @@ namespace DeviceStandIn
         {
             _thread = new Thread(Loop) { IsBackground = true, Name = "UI" };
             _thread.Start();
+            // The app's HTTP requests in flight count as work, as a spinner would show them.
+            _requests.InstrumentPublished = (instrument, listener) =>
+            {
+                if (instrument.Meter.Name == "System.Net.Http" && instrument.Name == "http.client.active_requests") listener.EnableMeasurementEvents(instrument);
+            };
+            _requests.SetMeasurementEventCallback<long>((instrument, change, tags, state) => Interlocked.Add(ref _activeRequests, (int)change));
+            _requests.Start();
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => { lock (Alerts) Alerts.Add(alert); });
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, sheet) => { lock (Alerts) Alerts.Add(sheet); });
         }
 
-        /// <summary>How long the UI thread must stay quiet before the app counts as idle.</summary>
-        public TimeSpan Quiet { get; set; } = TimeSpan.FromMilliseconds(250);
+        /// <summary>How long the UI thread must stay quiet before the app counts as idle (longer than the app's Task.Delay pauses off the UI thread).</summary>
+        public TimeSpan Quiet { get; set; } = TimeSpan.FromMilliseconds(400);
 
         /// <summary>The longest wait for idle after a command (some pages poll forever).</summary>
         public TimeSpan MaxWait { get; set; } = TimeSpan.FromSeconds(8);
@@ -120,8 +130,8 @@ namespace DeviceStandIn
             return text;
         });
 
-        /// <summary>Waits until the UI thread has been quiet for Quiet and no async void call is still running
-        /// (or the app waits for an alert's answer), at most MaxWait.</summary>
+        /// <summary>Waits until the UI thread has been quiet for Quiet, no HTTP request is in flight and no async void
+        /// call is still running (or the app waits for an alert's answer), at most MaxWait.</summary>
         public void WaitIdle()
         {
             var start = Environment.TickCount64;
@@ -130,7 +140,7 @@ namespace DeviceStandIn
                 Thread.Sleep(20);
                 bool waitsForPerson;
                 lock (Alerts) waitsForPerson = Alerts.Count > 0;
-                if (_queue.Count == 0 && !_working && Environment.TickCount64 - _lastWork >= Quiet.TotalMilliseconds
+                if (_queue.Count == 0 && !_working && Environment.TickCount64 - _lastWork >= Quiet.TotalMilliseconds && Volatile.Read(ref _activeRequests) == 0
                     && (Volatile.Read(ref _pendingOperations) == 0 || waitsForPerson || ClosedReason != null))
                     return;
             }
