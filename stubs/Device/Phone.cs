@@ -102,6 +102,10 @@ namespace DeviceStandIn
             var verb = space < 0 ? line : line.Substring(0, space);
             var rest = space < 0 ? string.Empty : line.Substring(space + 1).Trim();
             string refused = null;
+            // Between a person's actions the phone's GC has run: released pages are gone (and with them their
+            // weakly held event subscriptions, as with Prism's).
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             Invoke(() =>
             {
                 try

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace Prism.Events
 {
@@ -33,25 +34,36 @@ namespace Prism.Events
     {
     }
 
+    /// <summary>As Prism's default (keepSubscriberReferenceAlive false), a subscription holds its subscriber weakly:
+    /// a page that has been released stops receiving events once it is collected.</summary>
     public class PubSubEvent<TPayload> : EventBase
     {
-        readonly List<Action<TPayload>> _subscribers = new List<Action<TPayload>>();
+        readonly List<(WeakReference Target, MethodInfo Method)> _subscribers = new List<(WeakReference, MethodInfo)>();
 
         public SubscriptionToken Subscribe(Action<TPayload> action)
         {
-            lock (_subscribers) _subscribers.Add(action);
+            lock (_subscribers) _subscribers.Add((action.Target == null ? null : new WeakReference(action.Target), action.Method));
             return new SubscriptionToken();
         }
 
         public void Unsubscribe(Action<TPayload> subscriber)
         {
-            lock (_subscribers) _subscribers.Remove(subscriber);
+            lock (_subscribers) _subscribers.RemoveAll(s => s.Method == subscriber.Method && s.Target?.Target == subscriber.Target);
         }
 
         public void Publish(TPayload payload)
         {
-            Action<TPayload>[] current;
-            lock (_subscribers) current = _subscribers.ToArray();
+            var current = new List<Action<TPayload>>();
+            lock (_subscribers)
+            {
+                _subscribers.RemoveAll(s => s.Target != null && !s.Target.IsAlive);
+                foreach (var (target, method) in _subscribers)
+                {
+                    var instance = target?.Target;
+                    if (target == null || instance != null)
+                        current.Add((Action<TPayload>)Delegate.CreateDelegate(typeof(Action<TPayload>), instance, method));
+                }
+            }
             foreach (var action in current) action(payload);
         }
     }
