@@ -303,8 +303,8 @@ namespace DeviceStandIn
                     masterDetail.IsPresented = true;
                     return null;
                 default:
-                    return "unknown command \"" + verb + "\" (tap, type, pick, toggle, date, row, action, refresh, answer, menu, twice, "
-                        + string.Join(", ", Commands.Keys) + ", quit)";
+                    return "unknown command \"" + verb + "\" (" + string.Join(", ", new[] { "tap", "type", "pick", "toggle", "date", "row", "action",
+                        "refresh", "answer", "menu", "twice" }.Concat(Commands.Keys)) + ", quit)";
             }
         }
 

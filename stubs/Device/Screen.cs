@@ -193,11 +193,16 @@ namespace DeviceStandIn
                 Line("<plot: no model>");
                 return;
             }
-            var dateAxis = model.Axes.OfType<DateTimeAxis>().FirstOrDefault(a => a.IsHorizontal());
+            // X as the axis labels it (dates, or the app's own label formatter), else the number.
+            var xAxis = model.Axes.FirstOrDefault(a => a.IsHorizontal());
+            string X(double x)
+            {
+                var label = xAxis is DateTimeAxis ? DateTimeAxis.ToDateTime(x).ToString("yyyy-MM-dd") : xAxis?.LabelFormatter?.Invoke(x);
+                return string.IsNullOrEmpty(label) ? x.ToString("0.##") : label;
+            }
             foreach (var series in model.Series)
             {
-                var points = Points(series).Select(p => "(" + (dateAxis != null ? DateTimeAxis.ToDateTime(p.X).ToString("yyyy-MM-dd") : p.X.ToString("0.##"))
-                    + ", " + p.Y.ToString("0.##") + ")");
+                var points = Points(series).Select(p => "(" + X(p.X) + ", " + p.Y.ToString("0.##") + ")");
                 Line("plot " + series.GetType().Name + (string.IsNullOrEmpty(series.Title) ? "" : " \"" + series.Title + "\"") + ": " + string.Join(" ", points));
             }
         }
