@@ -8,6 +8,9 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 
+// Each app runs in its own process and folder, but the Device waits for idle by time: one at a time keeps that reliable.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace moustique.Tests
 {
     public sealed class AppSession : IDisposable
