@@ -214,12 +214,26 @@ namespace DeviceStandIn
             var came = now.Where(p => !_shown.Contains(p)).ToList();
             _shown.Clear();
             _shown.AddRange(now);
-            foreach (var page in gone) page.SendDisappearing();
+            foreach (var page in gone)
+            {
+                page.SendDisappearing();
+                if (page is MasterDetailPage masterDetail) masterDetail.BackButtonPressed -= CloseDrawer;
+            }
             foreach (var page in came)
             {
                 page.IsPlatformEnabled = true;
+                if (page is MasterDetailPage masterDetail) masterDetail.BackButtonPressed += CloseDrawer;
                 page.SendAppearing();
             }
+        }
+
+        /// <summary>The drawer renderer: back closes an open side menu.</summary>
+        static void CloseDrawer(object sender, BackButtonPressedEventArgs e)
+        {
+            var masterDetail = (MasterDetailPage)sender;
+            if (!masterDetail.IsPresented) return;
+            e.Handled = true;
+            masterDetail.IsPresented = false;
         }
 
         string Execute(string verb, string rest, Screen screen)
