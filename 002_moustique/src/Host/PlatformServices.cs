@@ -18,7 +18,9 @@ namespace moustique.Host
         {
             DependencyService.RegisterSingleton<ISettings>(new FileSettings(Path.Combine(data, "settings.json")));
             DependencyService.RegisterSingleton<ISQLite>(new SQLiteFile(Path.Combine(data, "moustique.db3")));
-            DependencyService.RegisterSingleton<ILocaleLanguageService>(new EnglishLocale());
+            var locale = new EnglishLocale();
+            locale.SetLocale();
+            DependencyService.RegisterSingleton<ILocaleLanguageService>(locale);
             DependencyService.RegisterSingleton<IAssemblyService>(new AssemblyService());
             DependencyService.RegisterSingleton<INetworkStatusService>(new NetworkStatus());
             DependencyService.RegisterSingleton<IPlatformInfo>(new PlatformInfo());
@@ -83,7 +85,7 @@ namespace moustique.Host
         public SQLiteConnection GetConnection() => new SQLiteConnection(_path);
     }
 
-    /// <summary>The phone is set to English.</summary>
+    /// <summary>The phone is set to English (US).</summary>
     class EnglishLocale : ILocaleLanguageService
     {
         static readonly CultureInfo English = new CultureInfo("en-US");
