@@ -34,6 +34,7 @@ public sealed class StandInServer : IAsyncDisposable
     {
         var builder = WebApplication.CreateBuilder(args);
         builder.Logging.SetMinimumLevel(LogLevel.Warning);
+        builder.Logging.AddFilter("Microsoft.Hosting.Lifetime", LogLevel.Information);
         var app = builder.Build();
         var s = State.Load(Path.Combine(AppContext.BaseDirectory, "seed.json"));
         // HostUri ends in '/', so the app asks for //v1/...
