@@ -197,6 +197,8 @@ namespace moustique.ViewModels
             _locker = true;
 
             await this._controller.KensaRequestClickedEvent();
+            // After No or an error nothing navigates away, so the buttons are released here.
+            _locker = false;
         }
 
         public async void NavigationEventRecieve(string pageName)

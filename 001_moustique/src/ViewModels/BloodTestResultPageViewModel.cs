@@ -218,6 +218,8 @@ namespace moustique.ViewModels
             _locker = true;
 
             await _controller.KensaRequestClickedEvent();
+            // After No or an error nothing navigates away, so the buttons are released here.
+            _locker = false;
 		}
 
 		async void ItemTapped(ResultListItem listItem) {

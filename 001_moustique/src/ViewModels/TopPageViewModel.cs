@@ -218,6 +218,8 @@ namespace moustique.ViewModels
 				return;
 			_locker = true;
 			await _controller.KensaRequestClickedEvent();
+			// After No or an error nothing navigates away, so the buttons are released here.
+			_locker = false;
 		}
 
 		private void LoginCompleted(UserInfoModel model)
