@@ -37,6 +37,7 @@ namespace moustique.Tests
         {
             await using var server = await StandInServer.StartAsync();
             using var app = Home(server);
+            lock (server.State) Assert.Single(server.State.Devices); // J03: the logged-out home registers the device
             Assert.Contains(Resources.Dlg_Msg_ErrNoPassword, Login(app, "taro@example.com", ""));
             app.Send("answer " + Resources.Msg_OK);
             app.Send("type 2 Wrong2017");

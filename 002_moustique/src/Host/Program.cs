@@ -27,6 +27,9 @@ namespace moustique.Host
             mapper.AutoMapper();
             var phone = DeviceStandIn.Forms.Init();
             PlatformServices.Register(data);
+            // The phone's push service hands each installation a device token (Android's GCM registration).
+            if (string.IsNullOrEmpty(SettingsProperties.DeviceToken))
+                SettingsProperties.DeviceToken = Guid.NewGuid().ToString("N");
 
             var push = Array.IndexOf(args, "--from-push");
             if (push >= 0)
