@@ -48,8 +48,10 @@ namespace moustique
             Container.RegisterTypeForNavigation<PushInfoListPage>();
             Container.RegisterTypeForNavigation<PushInfoDetailPage>();
             Container.RegisterTypeForNavigation<MedicalCheckHistoryPage>();
+            Container.RegisterTypeForNavigation<MedicalCheckInputPage>();
             Container.RegisterTypeForNavigation<MedicalCheckResultPage>();
             Container.RegisterTypeForNavigation<MedicalCheckDetailHistoryPage>();
+            Container.RegisterTypeForNavigation<MedicalCheckGraphPage>();
             Container.RegisterTypeForNavigation<MedicalCheckGraphDetailPage>();
             Container.RegisterTypeForNavigation<DietHistoryPage>();
             Container.RegisterTypeForNavigation<DietInputPage>();

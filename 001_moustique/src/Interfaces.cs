@@ -47,6 +47,11 @@ namespace moustique
         /// Clears the latest-entry flag only for the given item code.
         /// </summary>
         void SetLatestFlagOff(string itemCode);
+
+        /// <summary>
+        /// The kind name that medical-check records are stored and read under.
+        /// </summary>
+        string RefStrCheck();
     }
 
     public interface ILocaleLanguageService

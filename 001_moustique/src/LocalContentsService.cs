@@ -39,7 +39,7 @@ namespace moustique
 
             // The filter compares stored codes, so the localized label is first turned into its
             // code.
-            string kind = CommonDef.TestKindToCode(Resources.Msg_MedicalCheckRegist);
+            string kind = CommonDef.TestKindToCode(RefStrCheck());
             var kensaso = SQLiteClient.getInstance().GetKensaInfoAll()
                 .Where(x => x.TestKind.Equals(kind))
                 .OrderByDescending(x => x.TestEndDate);
@@ -461,6 +461,11 @@ namespace moustique
                 }
             }
             return contentsList;
+        }
+
+        public string RefStrCheck()
+        {
+            return Resources.Msg_MedicalCheckRegist;
         }
 
         /// <summary>

@@ -129,7 +129,7 @@ namespace moustique.ViewModels
                 return;
             }
             _locker = true;
-            await _controller.InputButtonClickedEvent();
+            await _controller.InputButtonClickedEvent(isDiet: true);
         }
 
         private async void ItemTapped(HistoryListItem menuItem)

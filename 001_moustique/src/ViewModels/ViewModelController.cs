@@ -54,6 +54,24 @@ namespace moustique.ViewModels
         }
 
         /// <summary>
+        /// Initialize for an input page that posts its record and then opens it; the page shows busy
+        /// meanwhile.
+        /// </summary>
+        public ViewModelController(IEventAggregator eventAggregator, INavigationService navigationService, IMstqContents mstqContentsService, ILocalContents localContents, IPageDialogService pageDialogService, BaseViewModel viewModel)
+            : this(eventAggregator, navigationService, mstqContentsService, localContents, pageDialogService)
+        {
+            _viewModel = viewModel;
+            CheckResultContents = new CheckResultContents();
+        }
+
+        private readonly BaseViewModel _viewModel;
+
+        /// <summary>
+        /// Posts medical-check records to the local store.
+        /// </summary>
+        public CheckResultContents CheckResultContents { get; }
+
+        /// <summary>
         /// Event for ClickedButton
         /// </summary>
         /// <returns>The button clicked event.</returns>
@@ -173,7 +191,7 @@ namespace moustique.ViewModels
         /// <summary>
         /// Event for  Navigate Page
         /// </summary>
-        public async Task NavigationEventRecieved(string pageName, bool isLogin = false, bool isCreateAcnt = false, bool isNavigate = true)
+        public async Task NavigationEventRecieved(string pageName, bool isLogin = false, bool isCreateAcnt = false, bool isNavigate = true, string qrCode = null)
         {
             var parameter = new NavigationParameters();
             parameter.Add("title", pageName);
@@ -312,6 +330,15 @@ namespace moustique.ViewModels
 					_eventAggregator.GetEvent<ChangeSettingEvent>().Publish(CommonDef.MstqSettingTypePush);
 				}
 			}
+            else if (pageName == PageName.ResultPage)
+            {
+                // The modal input page may sit over the history, result or graph page, so the stack
+                // is rebuilt down to the history page with the posted record's result on top.
+                _viewModel.IsBusy = true;
+                _eventAggregator.GetEvent<MasterDetailUnsubscribeEvent>().Publish(true);
+                await _navigationService.NavigateAsync("/MyMasterDetailPage/CustomNavigatePage/TopPage/MedicalCheckHistoryPage/" + PageName.ResultPage);
+                _eventAggregator.GetEvent<ResultPageEvent>().Publish(CheckResultContents.Posted);
+            }
             else if (pageName == "PushInfoListPage")
             {
                 if (isNavigate == true)

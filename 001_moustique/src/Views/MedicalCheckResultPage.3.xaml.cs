@@ -3,6 +3,8 @@ using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;
 using OxyPlot;
 using Prism.Services;
+using Prism.Events;
+using System;
 
 
 namespace moustique.Views
@@ -14,12 +16,53 @@ namespace moustique.Views
         /// Code-behind for the checkup result page; the page's content comes from the XAML,
         /// compiled at build time.
         /// </summary>
-        public MedicalCheckResultPage ()
+        public MedicalCheckResultPage (IEventAggregator eventAggregator)
 		{
 			// Must run first in the constructor, since it builds the XAML element tree.
 			InitializeComponent ();
 
+			NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
+			eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);
+			OverrideBackButton = true;
 		} /* end of public MedicalCheckResultPage */
+
+		bool _isVisit;
+
+		moustique.ViewModels.MedicalCheckResultPageViewModel _viewModel
+		{
+			get { return BindingContext as moustique.ViewModels.MedicalCheckResultPageViewModel; }
+		}
+
+		protected override void OnAppearing()
+		{
+			base.OnAppearing();
+			_isVisit = true;
+			// Rebuilt on every appearance, so an edited record shows its new values.
+			_viewModel.CreateItems();
+		}
+
+		protected override void OnDisappearing()
+		{
+			base.OnDisappearing();
+			_isVisit = false;
+		}
+
+		/// <summary>
+		/// The tapped tab's parameter names its category.
+		/// </summary>
+		void OnCategoryTapped(object sender, EventArgs e)
+		{
+			_viewModel.CategorizeChanged((MstqTestContents.ResultCategorize)Enum.Parse(typeof(MstqTestContents.ResultCategorize), ((TappedEventArgs)e).Parameter.ToString()));
+		}
+
+		void NavigationEventRecieve(string pageName)
+		{
+			// Forwarded only while this page is on screen.
+			if (_isVisit)
+			{
+				_viewModel.NavigationEventRecieve(pageName);
+			}
+		}
 
     }
 }
