@@ -45,11 +45,11 @@ namespace moustique.Views
             _viewModel.ClearItems();
         }
 
-        private async void OnItemClickedCommand(object sender, TappedEventArgs e)
+        private async void OnItemClickedCommand(object sender, EventArgs e)
         {
             // The parameter is the localized BMI label set in the XAML gesture recognizer, so the
             // view model receives that display text.
-            await _viewModel.OnItemClicked(e.Parameter.ToString());
+            await _viewModel.OnItemClicked(((TappedEventArgs)e).Parameter.ToString());
         }
 
         private void NavigationEventRecieve(string pageName)
