@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace moustique.ViewModels
 {
@@ -12,9 +13,9 @@ namespace moustique.ViewModels
         private readonly ILocalContents _localContents = new LocalContentsService();
 
         /// <summary>
-        /// The record last posted, read back from the store with display names.
+        /// The record last posted, read back from the store with display names once it is saved.
         /// </summary>
-        public MstqTestContents Posted { get; private set; }
+        public Task<MstqTestContents> Posted { get; private set; }
 
         /// <summary>
         /// Only the values change; the record keeps its date, sex, height and weight.
@@ -25,7 +26,7 @@ namespace moustique.ViewModels
             contents._Kensa.TestKind = kensaKind;
             results.ForEach(x => x.QRcode = qrCode);
             contents._checkResultContents.ImportModel(results);
-            Save(contents);
+            Posted = Save(contents);
         }
 
         public void Post(string kensaKind, List<KensaResultModel> results, DateTime inputDate, int sex, double height, double weight)
@@ -36,14 +37,13 @@ namespace moustique.ViewModels
             contents.SetHeight(height);
             contents.SetWeight(weight);
             contents.SetKensaDate(inputDate);
-            Save(contents);
+            Posted = Save(contents);
         }
 
-        private void Save(MstqTestContents contents)
+        private async Task<MstqTestContents> Save(MstqTestContents contents)
         {
-            // Waited for, so the record is stored before the result page reads it back.
-            _localContents.SaveTestContents(contents).Wait();
-            Posted = _localContents.GetContents(contents.GetKensaKitId());
+            await _localContents.SaveTestContents(contents);
+            return _localContents.GetContents(contents.GetKensaKitId());
         }
     }
 }

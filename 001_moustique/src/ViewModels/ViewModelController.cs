@@ -335,9 +335,10 @@ namespace moustique.ViewModels
                 // The modal input page may sit over the history, result or graph page, so the stack
                 // is rebuilt down to the history page with the posted record's result on top.
                 _viewModel.IsBusy = true;
+                var record = await CheckResultContents.Posted;
                 _eventAggregator.GetEvent<MasterDetailUnsubscribeEvent>().Publish(true);
                 await _navigationService.NavigateAsync("/MyMasterDetailPage/CustomNavigatePage/TopPage/MedicalCheckHistoryPage/" + PageName.ResultPage);
-                _eventAggregator.GetEvent<ResultPageEvent>().Publish(CheckResultContents.Posted);
+                _eventAggregator.GetEvent<ResultPageEvent>().Publish(record);
             }
             else if (pageName == "PushInfoListPage")
             {
