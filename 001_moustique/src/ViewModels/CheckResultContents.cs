@@ -23,6 +23,7 @@ namespace moustique.ViewModels
         public void Post(string kensaKind, string qrCode, List<KensaResultModel> results)
         {
             var contents = _localContents.GetContents(qrCode);
+            // Stored under the kind the caller names, with the results stamped with its kit id.
             contents._Kensa.TestKind = kensaKind;
             results.ForEach(x => x.QRcode = qrCode);
             contents._checkResultContents.ImportModel(results);

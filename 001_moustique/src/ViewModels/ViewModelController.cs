@@ -333,7 +333,9 @@ namespace moustique.ViewModels
             else if (pageName == PageName.ResultPage)
             {
                 // The modal input page may sit over the history, result or graph page, so the stack
-                // is rebuilt down to the history page with the posted record's result on top.
+                // is rebuilt down to the history page with the posted record's result on top. The
+                // record is read back after its post, so it carries its kit id (qrCode, or a new one
+                // when qrCode is empty).
                 _viewModel.IsBusy = true;
                 var record = await CheckResultContents.Posted;
                 _eventAggregator.GetEvent<MasterDetailUnsubscribeEvent>().Publish(true);
