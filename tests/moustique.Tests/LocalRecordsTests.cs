@@ -23,10 +23,9 @@ namespace moustique.Tests
             Resources.Msg_LDLCholesterol, Resources.Msg_UricAcid, Resources.Msg_BloodUreaNitrogen, Resources.Msg_Creatinine,
             Resources.Msg_Glucose, Resources.Msg_HbA1c };
 
-        /// <summary>From the medical-check history: Input, the form, Save; returns the screen after Save.</summary>
-        static string AddCheck(AppSession app, string date, string hba1c)
+        /// <summary>On the medical-check input page: the form, Save; returns the screen after Save.</summary>
+        static string SaveCheck(AppSession app, string date, string hba1c)
         {
-            app.Send("tap " + Resources.Msg_Input);
             app.Send("date " + Resources.Msg_InputDate + " " + date);
             app.Send("type " + Resources.Msg_Height + " 170");
             app.Send("type " + Resources.Msg_Weight + " 65");
@@ -35,9 +34,8 @@ namespace moustique.Tests
             return app.Send("tap " + Resources.Msg_Regist);
         }
 
-        static string AddDiet(AppSession app, string date, string height, string weight)
+        static string SaveDiet(AppSession app, string date, string height, string weight)
         {
-            app.Send("tap " + Resources.Msg_Input);
             app.Send("date " + Resources.Msg_InputDate + " " + date);
             app.Send("type " + Resources.Msg_Height + " " + height);
             app.Send("type " + Resources.Msg_Weight + " " + weight);
@@ -52,14 +50,14 @@ namespace moustique.Tests
             app.Send("tap " + Resources.Msg_Input);
             Assert.Contains(string.Format(Resources.Msg_InputErrorFormat_LargerThan_Small, Resources.Msg_TotalProtein, 0), app.Send("tap " + Resources.Msg_Regist));
             app.Send("answer " + Resources.Msg_OK);
-            app.Send("back");
             // J23 + J26: the saved record opens in its result, graded, in category tabs.
-            var result = AddCheck(app, "2026-11-02", "5.4");
+            var result = SaveCheck(app, "2026-11-02", "5.4");
             Assert.Contains("[MedicalCheckResultPage]", result);
             Assert.Contains("row 1: " + Resources.Msg_HbA1c + "  <list_detail_jadge_icon_1>  5.4", result);
             Assert.Contains("row 1: " + Resources.Msg_Creatinine, app.Send("tap RenalFuncIcon"));
             app.Send("back");
-            AddCheck(app, "2026-12-01", "6.6");
+            app.Send("tap " + Resources.Msg_Input);
+            SaveCheck(app, "2026-12-01", "6.6");
             // J22: newest first.
             var history = app.Send("back");
             Assert.Contains("row 0: 2026/12/01", history);
@@ -82,7 +80,8 @@ namespace moustique.Tests
         public void J24_J25_EditAndDeleteAChecks()
         {
             using var app = Home(0);
-            AddCheck(app, "2026-11-02", "5.4");
+            app.Send("tap " + Resources.Msg_Input);
+            SaveCheck(app, "2026-11-02", "5.4");
             // J24 from the result: the same check as on input, then the new value is saved.
             app.Send("tap " + Resources.Msg_Edit);
             app.Send("type " + Resources.Msg_HbA1c + " 0");
@@ -103,12 +102,13 @@ namespace moustique.Tests
         {
             using var app = Home(1);
             // J30: weight 0 is refused.
-            Assert.Contains(Resources.Dlg_Msg_EnteringInvalidValue, AddDiet(app, "2026-10-05", "170", "0"));
+            app.Send("tap " + Resources.Msg_Input);
+            Assert.Contains(Resources.Dlg_Msg_EnteringInvalidValue, SaveDiet(app, "2026-10-05", "170", "0"));
             app.Send("answer " + Resources.Msg_OK);
-            app.Send("back");
-            AddDiet(app, "2026-10-05", "170", "70");
+            SaveDiet(app, "2026-10-05", "170", "70");
             // J29: newest first, graded by BMI.
-            var history = AddDiet(app, "2026-11-20", "170", "78");
+            app.Send("tap " + Resources.Msg_Input);
+            var history = SaveDiet(app, "2026-11-20", "170", "78");
             Assert.Contains("row 0: 2026/11/20  <list_bmi_type_icon>  <list_type_icon_new>  " + Resources.Top_menu_diet + "  <list_detail_jadge_icon_3>", history);
             Assert.Contains("row 1: 2026/10/05  <list_bmi_type_icon>  <list_type_icon_new>  " + Resources.Top_menu_diet + "  <list_detail_jadge_icon_1>", history);
             // J33: BMI and standard weight computed from height and weight.
@@ -134,8 +134,7 @@ namespace moustique.Tests
             app.Send("tap " + Resources.Msg_Input);
             Assert.Contains(Resources.Dlg_Msg_ErrNeverInput, app.Send("tap " + Resources.Msg_Regist));
             app.Send("answer " + Resources.Msg_OK);
-            app.Send("back");
-            AddDiet(app, "2026-10-05", "170", "70");
+            SaveDiet(app, "2026-10-05", "170", "70");
             app.Send("action 0 " + Resources.Msg_Edit);
             app.Send("type " + Resources.Msg_Weight + " 80");
             Assert.Contains("row 0: 2026/10/05  <list_bmi_type_icon>  <list_type_icon_new>  " + Resources.Top_menu_diet + "  <list_detail_jadge_icon_3>",
