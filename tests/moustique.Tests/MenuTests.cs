@@ -153,8 +153,9 @@ namespace moustique.Tests
             app.Send("back");
             lock (server.State) server.State.Tests.Single(t => t.QrCode == "SQ00000018").TestStatus = 2;
             using var kensa = app.Restart("--from-push", "kensa");
-            Assert.Contains("<list_icon_new>  " + Resources.Top_menu_infection, kensa.Screen);
+            // The start screen may still show the auto-login running; the menu waits for it.
             Assert.DoesNotContain("<menu_list_new>", kensa.Send("menu"));
+            Assert.Contains("<list_icon_new>  " + Resources.Top_menu_infection, kensa.Send("back"));
             using var info = kensa.Restart("--from-push", "info");
             Assert.Contains("row 3: " + Resources.Msg_Notice + "  <menu_list_new>", info.Send("menu"));
         }
