@@ -56,7 +56,10 @@ namespace moustique
             Container.RegisterTypeForNavigation<DietRecordPage>();
             Container.RegisterTypeForNavigation<DietRecordGraphPage>();
             Container.RegisterTypeForNavigation<DietRecordGraphDetailPage>();
+            Container.RegisterTypeForNavigation<BloodTestHistoryPage>();
+            Container.RegisterTypeForNavigation<BloodTestResultPage>();
             Container.RegisterTypeForNavigation<BloodTestDetailResultPage>();
+            Container.RegisterTypeForNavigation<BloodTestGraphPage>();
             Container.RegisterTypeForNavigation<BloodTestGraphDetailPage>();
             Container.RegisterTypeForNavigation<InfectionTestHistoryPage>();
             Container.RegisterTypeForNavigation<InfectionTestResultPage>();

@@ -141,7 +141,7 @@ namespace moustique.ViewModels
         /// </summary>
         private void GetContents()
         {
-            // The title is set only for the three known categories. Any other value keeps the
+            // The title is set only for the four known categories. Any other value keeps the
             // previous title and loads no contents.
             if (_category == Resources.Top_menu_infection)
             {
@@ -154,6 +154,10 @@ namespace moustique.ViewModels
             else if (_category == Resources.Top_menu_biochemistry)
             {
                 Title = Resources.Top_menu_biochemistry;
+            }
+            else if (_category == Resources.Top_menu_bloodtest)
+            {
+                Title = Resources.Top_menu_bloodtest;
             }
 
             // いったんアイテムを全部削除
@@ -185,6 +189,10 @@ namespace moustique.ViewModels
             else if (_category == Resources.Top_menu_biochemistry)
             {
                 _mstqContents = _mstqContentsService.GetContents(CommonDef.KensaCategorize.KensaCatBiochemistry);
+            }
+            else if (_category == Resources.Top_menu_bloodtest)
+            {
+                _mstqContents = _mstqContentsService.GetContents(CommonDef.KensaCategorize.KensaCatLifeStyle);
             }
 
             // Null or empty contents leave the list empty after the Clear in GetContents. Only the
@@ -354,7 +362,7 @@ namespace moustique.ViewModels
             {
                 // The result page is navigated to before ResultPageEvent is published below, so
                 // this order must be kept for the page to receive the data.
-                await this._navigationService.NavigateAsync("InfectionTestResultPage");
+                await this._navigationService.NavigateAsync(_category == Resources.Top_menu_bloodtest ? "BloodTestResultPage" : "InfectionTestResultPage");
             }
 
 
@@ -402,6 +410,10 @@ namespace moustique.ViewModels
             {
                 SettingsProperties.IsNewKensaCatBiochemistry = false;
             }
+            else if (_category == Resources.Top_menu_bloodtest)
+            {
+                SettingsProperties.IsNewKensaCatLifeStyle = false;
+            }
 
             foreach (var item in _itemlists)
             {
@@ -418,6 +430,10 @@ namespace moustique.ViewModels
                     else if (_category == Resources.Top_menu_biochemistry)
                     {
                         SettingsProperties.IsNewKensaCatBiochemistry = true;
+                    }
+                    else if (_category == Resources.Top_menu_bloodtest)
+                    {
+                        SettingsProperties.IsNewKensaCatLifeStyle = true;
                     }
                 }
             }

@@ -19,9 +19,49 @@ namespace moustique.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BloodTestResultPage : CustomContentPage
     {
-        public BloodTestResultPage()
+        private bool _isVisit;
+
+        public BloodTestResultPage(IEventAggregator eventAggregator)
         {
             InitializeComponent();
+            listView.ItemTemplate = new DataTemplate(CreateKensaResultCell);
+            NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
+            eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);
+            OverrideBackButton = true;
+        }
+
+        private moustique.ViewModels.BloodTestResultPageViewModel _viewModel
+        {
+            get { return BindingContext as moustique.ViewModels.BloodTestResultPageViewModel; }
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            _isVisit = true;
+            _viewModel.CreateItems();
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            _isVisit = false;
+        }
+
+        private void NavigationEventRecieve(string pageName)
+        {
+            if (_isVisit)
+            {
+                _viewModel.NavigationEventRecieve(pageName);
+            }
+        }
+
+        /// <summary>
+        /// カテゴリタブ押下: the tab's CommandParameter names the category.
+        /// </summary>
+        private void OnCategoryClicked(object sender, EventArgs e)
+        {
+            _viewModel.CategorizeChanged((MstqTestContents.ResultCategorize)Enum.Parse(typeof(MstqTestContents.ResultCategorize), ((Button)sender).CommandParameter.ToString()));
         }
 
         /// <summary>

@@ -52,10 +52,10 @@ namespace moustique.Views
 
         }
 
-        private async void OnGraphClicked(object sender, TappedEventArgs e)
+        private async void OnGraphClicked(object sender, EventArgs e)
         {
             // e.Parameter must be non-null or ToString throws.
-            await _viewModel.GraphItemTapped(e.Parameter.ToString());
+            await _viewModel.GraphItemTapped(((TappedEventArgs)e).Parameter.ToString());
         }
 
         // ナビゲーションでMasterDetailが表示されたときのイベント

@@ -36,9 +36,9 @@ namespace moustique.Views
 		/// async void because it is an event handler; exceptions from GraphItemTapped are not
 		/// caught here.
 		/// </summary>
-		private async void OnGraphClicked (object sender, TappedEventArgs e)
+		private async void OnGraphClicked (object sender, EventArgs e)
 		{
-			await _viewModel.GraphItemTapped(e.Parameter.ToString());
+			await _viewModel.GraphItemTapped(((TappedEventArgs)e).Parameter.ToString());
 
 		}
 
