@@ -96,7 +96,7 @@ namespace moustique.ViewModels
         /// <summary>
         /// カテゴリーを保持しておくフィールド
         /// </summary>
-        private string _category = string.Empty;
+        protected string _category = string.Empty;
         /// <summary>
         /// 共通処理を記載したクラスを保持しておくフィールド
         /// </summary>
@@ -460,7 +460,7 @@ namespace moustique.ViewModels
         /// <summary>
         /// 選択されていたカテゴリを受け取る
         /// </summary>
-        private void OnSelectedCategoryReceived(string category)
+        protected void OnSelectedCategoryReceived(string category)
         {
             this._category = category;
             // The category is also stored in settings, so CreateItems can pick it up even if the
