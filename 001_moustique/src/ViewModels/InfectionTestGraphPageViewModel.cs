@@ -1025,7 +1025,8 @@ namespace moustique.ViewModels
 		public void ClearItems()
 		{
 			_graphDateList.Clear();
-			_visibleList.Clear();
+			// Reset, not emptied: setGraphVisible writes into the fifteen slots when the page appears again.
+			_visibleList = _visibleList.Select(v => false).ToList();
 			//グラフ可視性
 			GraphVisible1 = false;
 			GraphVisible2 = false;

@@ -466,6 +466,8 @@ namespace moustique.ViewModels
             // The category is also stored in settings, so CreateItems can pick it up even if the
             // event arrived before it started polling.
             SettingsProperties.Category = category;
+            // Taken once: the graph pages above publish item names with this event.
+            _eventAggregator.GetEvent<SelectedCategoryEvent>().Unsubscribe(OnSelectedCategoryReceived);
         }
 
         /// <summary>
