@@ -29,6 +29,7 @@ namespace moustique
         protected override void RegisterTypes()
         {
             Container.RegisterType<ILocalContents, LocalContentsService>();
+            Container.RegisterType<IMstqContents, MstqContentsService>(new ContainerControlledLifetimeManager());
 
             Container.RegisterTypeForNavigation<MyMasterDetailPage>();
             Container.RegisterTypeForNavigation<CustomNavigatePage>();
@@ -48,8 +49,10 @@ namespace moustique
             Container.RegisterTypeForNavigation<PushInfoListPage>();
             Container.RegisterTypeForNavigation<PushInfoDetailPage>();
             Container.RegisterTypeForNavigation<MedicalCheckHistoryPage>();
+            Container.RegisterTypeForNavigation<MedicalCheckInputPage>();
             Container.RegisterTypeForNavigation<MedicalCheckResultPage>();
             Container.RegisterTypeForNavigation<MedicalCheckDetailHistoryPage>();
+            Container.RegisterTypeForNavigation<MedicalCheckGraphPage>();
             Container.RegisterTypeForNavigation<MedicalCheckGraphDetailPage>();
             Container.RegisterTypeForNavigation<DietHistoryPage>();
             Container.RegisterTypeForNavigation<DietInputPage>();
