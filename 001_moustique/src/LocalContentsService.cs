@@ -153,6 +153,8 @@ namespace moustique
                                 item.TestItemValue = kensaresult.ResultValue;
                                 MstqHealthCheckResultContents _resultBase = new MstqHealthCheckResultContents();
                                 _resultBase.Sex = kensa.Sex;
+                                // Imported first: GetTypeValue grades against the result's own standards, and an item with no fixed slot (ALP, T-Bil, ChE, ...) must be present.
+                                _resultBase.ImportModel(new[] { kensaresult });
                                 item.KensaKindType = _resultBase.GetTypeValue(itemCode, kensaresult.ResultValue);
 
                                 contentsList.Add(item);
