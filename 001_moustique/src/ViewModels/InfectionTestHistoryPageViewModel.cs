@@ -98,7 +98,7 @@ namespace moustique.ViewModels
         /// <summary>
         /// カテゴリーを保持しておくフィールド
         /// </summary>
-        private string _category = string.Empty;
+        protected string _category = string.Empty;
         /// <summary>
         /// 共通処理を記載したクラスを保持しておくフィールド
         /// </summary>
@@ -144,7 +144,7 @@ namespace moustique.ViewModels
         /// </summary>
         private void GetContents()
         {
-            // The title is set only for the three known categories. Any other value keeps the
+            // The title is set only for the four known categories. Any other value keeps the
             // previous title and loads no contents.
             if (_category == Resources.Top_menu_infection)
             {
@@ -157,6 +157,10 @@ namespace moustique.ViewModels
             else if (_category == Resources.Top_menu_biochemistry)
             {
                 Title = Resources.Top_menu_biochemistry;
+            }
+            else if (_category == Resources.Top_menu_bloodtest)
+            {
+                Title = Resources.Top_menu_bloodtest;
             }
 
             // いったんアイテムを全部削除
@@ -188,6 +192,10 @@ namespace moustique.ViewModels
             else if (_category == Resources.Top_menu_biochemistry)
             {
                 _mstqContents = _mstqContentsService.GetContents(CommonDef.KensaCategorize.KensaCatBiochemistry);
+            }
+            else if (_category == Resources.Top_menu_bloodtest)
+            {
+                _mstqContents = _mstqContentsService.GetContents(CommonDef.KensaCategorize.KensaCatLifeStyle);
             }
 
             // Null or empty contents leave the list empty after the Clear in GetContents. Only the
@@ -359,7 +367,7 @@ namespace moustique.ViewModels
             {
                 // The result page is navigated to before ResultPageEvent is published below, so
                 // this order must be kept for the page to receive the data.
-                await this._navigationService.NavigateAsync("InfectionTestResultPage");
+                await this._navigationService.NavigateAsync(_category == Resources.Top_menu_bloodtest ? "BloodTestResultPage" : "InfectionTestResultPage");
             }
 
 
@@ -407,6 +415,10 @@ namespace moustique.ViewModels
             {
                 SettingsProperties.IsNewKensaCatBiochemistry = false;
             }
+            else if (_category == Resources.Top_menu_bloodtest)
+            {
+                SettingsProperties.IsNewKensaCatLifeStyle = false;
+            }
 
             foreach (var item in _itemlists)
             {
@@ -423,6 +435,10 @@ namespace moustique.ViewModels
                     else if (_category == Resources.Top_menu_biochemistry)
                     {
                         SettingsProperties.IsNewKensaCatBiochemistry = true;
+                    }
+                    else if (_category == Resources.Top_menu_bloodtest)
+                    {
+                        SettingsProperties.IsNewKensaCatLifeStyle = true;
                     }
                 }
             }
@@ -449,12 +465,14 @@ namespace moustique.ViewModels
         /// <summary>
         /// 選択されていたカテゴリを受け取る
         /// </summary>
-        private void OnSelectedCategoryReceived(string category)
+        protected void OnSelectedCategoryReceived(string category)
         {
             this._category = category;
             // The category is also stored in settings, so CreateItems can pick it up even if the
             // event arrived before it started polling.
             SettingsProperties.Category = category;
+            // Taken once: the graph pages above publish item names with this event.
+            _eventAggregator.GetEvent<SelectedCategoryEvent>().Unsubscribe(OnSelectedCategoryReceived);
         }
 
         /// <summary>
