@@ -12,39 +12,21 @@ namespace moustique.Tests
 {
     public class AccountTests
     {
-        static AppSession Home(StandInServer server)
-        {
-            var app = AppSession.Start(server?.Url);
-            app.Send("tap " + Resources.Msg_IsEulaArrowed);
-            app.Send("tap " + Resources.Msg_Allow);
-            for (var page = 2; page < 5; page++) app.Send("tap " + Resources.Msg_Next);
-            app.Send("tap " + Resources.Msg_StartApp);
-            return app;
-        }
-
-        static string Login(AppSession app, string account, string password)
-        {
-            app.Send("tap " + Resources.Msg_Login);
-            app.Send("type 1 " + account);
-            app.Send("type 2 " + password);
-            return app.Send("tap " + Resources.Msg_Login);
-        }
-
         static string Save(AppSession app) => app.Send("tap " + Resources.Msg_Regist);
 
         [Fact]
         public async Task J04_LoginShowsTheNameAndHidesLogin_AndJ03_LogsInAgainAtTheNextStart()
         {
             await using var server = await StandInServer.StartAsync();
-            using var app = Home(server);
+            using var app = AppSession.StartAtHome(server.Url);
             lock (server.State) Assert.Single(server.State.Devices); // J03: the logged-out home registers the device
-            Assert.Contains(Resources.Dlg_Msg_ErrNoPassword, Login(app, "taro@example.com", ""));
+            Assert.Contains(Resources.Dlg_Msg_ErrNoPassword, app.Login("taro@example.com", ""));
             app.Send("answer " + Resources.Msg_OK);
             app.Send("type 2 Wrong2017");
             Assert.Contains(Resources.Dlg_Msg_ErrLoginFailed, app.Send("tap " + Resources.Msg_Login));
             app.Send("answer " + Resources.Msg_OK);
             app.Send("back");
-            var home = Login(app, "taro@example.com", "Taro2017");
+            var home = app.Login("taro@example.com", "Taro2017");
             Assert.Contains("Yamada Taro", home);
             Assert.DoesNotContain("[" + Resources.Msg_Login + "]", home);
             using var again = app.Restart();
@@ -56,8 +38,8 @@ namespace moustique.Tests
         public async Task J05_AnAccountWithoutMailRegistersOne()
         {
             await using var server = await StandInServer.StartAsync();
-            using var app = Home(server);
-            Assert.Contains(Resources.Msg_RegistMailAddress + " [ChangeSettingPage]", Login(app, "1003", "Jiro2017"));
+            using var app = AppSession.StartAtHome(server.Url);
+            Assert.Contains(Resources.Msg_RegistMailAddress + " [ChangeSettingPage]", app.Login("1003", "Jiro2017"));
             app.Send("type 1 jiro@example.com");
             app.Send("type 2 jiro@example.org");
             Assert.Contains(Resources.Dlg_Msg_ErrSameMailAddress, Save(app));
@@ -71,7 +53,7 @@ namespace moustique.Tests
         public async Task J06_ResetAnswersOnlyAKnownAddress()
         {
             await using var server = await StandInServer.StartAsync();
-            using var app = Home(server);
+            using var app = AppSession.StartAtHome(server.Url);
             app.Send("tap " + Resources.Msg_Login);
             app.Send("tap " + Resources.Msg_ForgetPassword_Menu);
             Assert.Contains(Resources.Dlg_Msg_ErrNoResetAccount, Save(app));
@@ -88,9 +70,9 @@ namespace moustique.Tests
         public async Task J07_RefreshSyncsANewResultAndMarksItsCategoryNew()
         {
             await using var server = await StandInServer.StartAsync();
-            using var app = Home(server);
+            using var app = AppSession.StartAtHome(server.Url);
             Assert.Contains(Resources.AccountDefault, app.Send("refresh"));
-            Login(app, "hanako@example.com", "Hanako2017");
+            app.Login("hanako@example.com", "Hanako2017");
             // Hanako's infection test is still being inspected: its category is not new.
             Assert.DoesNotContain("<list_icon_new>  " + Resources.Top_menu_infection, app.Screen);
             Assert.Contains("<list_icon_new>  " + Resources.Top_menu_cancer, app.Screen);
@@ -102,8 +84,8 @@ namespace moustique.Tests
         public async Task J08_LogoutEndsTheSessionAfterYes()
         {
             await using var server = await StandInServer.StartAsync();
-            using var app = Home(server);
-            Login(app, "taro@example.com", "Taro2017");
+            using var app = AppSession.StartAtHome(server.Url);
+            app.Login("taro@example.com", "Taro2017");
             app.Send("menu");
             Assert.Contains(Resources.Dlg_Msg_Logout, app.Send("row 0"));
             Assert.Contains("Yamada Taro", app.Send("answer " + Resources.Msg_No));
@@ -119,8 +101,8 @@ namespace moustique.Tests
         public async Task J09_ChangeMailAddress()
         {
             await using var server = await StandInServer.StartAsync();
-            using var app = Home(server);
-            Login(app, "taro@example.com", "Taro2017");
+            using var app = AppSession.StartAtHome(server.Url);
+            app.Login("taro@example.com", "Taro2017");
             app.Send("menu");
             app.Send("row 1");
             app.Send("type 1 abc");
@@ -137,8 +119,8 @@ namespace moustique.Tests
         public async Task J10_ChangePasswordAndLogInWithItAtTheNextStart()
         {
             await using var server = await StandInServer.StartAsync();
-            using var app = Home(server);
-            Login(app, "taro@example.com", "Taro2017");
+            using var app = AppSession.StartAtHome(server.Url);
+            app.Login("taro@example.com", "Taro2017");
             app.Send("menu");
             app.Send("row 2");
             app.Send("type 1 Taro2017");
@@ -158,7 +140,7 @@ namespace moustique.Tests
         public async Task J37_NoticesFromTheServerAndOneInDetail()
         {
             await using var server = await StandInServer.StartAsync();
-            using var app = Home(server);
+            using var app = AppSession.StartAtHome(server.Url);
             app.Send("menu");
             Assert.Contains("row 0: 2017/05/01 12:00  New test kits", app.Send("row 1"));
             Assert.Contains("Tumour marker kits for women are now available.", app.Send("row 0"));
@@ -167,8 +149,8 @@ namespace moustique.Tests
         [Fact]
         public void LoginWithTheServerDownSaysNoNetwork()
         {
-            using var app = Home(null);
-            Assert.Contains(Resources.Dlg_Msg_ErrNoNetwork, Login(app, "taro@example.com", "Taro2017"));
+            using var app = AppSession.StartAtHome();
+            Assert.Contains(Resources.Dlg_Msg_ErrNoNetwork, app.Login("taro@example.com", "Taro2017"));
         }
 
         [Theory]

@@ -51,6 +51,27 @@ namespace moustique.Tests
         public static AppSession Start(string hostUri = null, params string[] args)
             => new AppSession(hostUri, Directory.CreateTempSubdirectory("moustique-").FullName, args);
 
+        /// <summary>Starts the Host on a new data folder and walks it to the home page: accepts the terms and
+        /// steps through the tutorial.</summary>
+        public static AppSession StartAtHome(string hostUri = null)
+        {
+            var app = Start(hostUri);
+            app.Send("tap " + Resources.Msg_IsEulaArrowed);
+            app.Send("tap " + Resources.Msg_Allow);
+            for (var page = 2; page < 5; page++) app.Send("tap " + Resources.Msg_Next);
+            app.Send("tap " + Resources.Msg_StartApp);
+            return app;
+        }
+
+        /// <summary>From a page with the Login button: logs in; returns the screen after it.</summary>
+        public string Login(string account, string password)
+        {
+            Send("tap " + Resources.Msg_Login);
+            Send("type 1 " + account);
+            Send("type 2 " + password);
+            return Send("tap " + Resources.Msg_Login);
+        }
+
         /// <summary>Quits this app and starts it again on the same data folder.</summary>
         public AppSession Restart(params string[] args)
         {

@@ -14,13 +14,8 @@ namespace moustique.Tests
     {
         static AppSession LoggedIn(StandInServer server)
         {
-            var app = AppSession.Start(server.Url);
-            foreach (var tap in new[] { Resources.Msg_IsEulaArrowed, Resources.Msg_Allow, Resources.Msg_Next, Resources.Msg_Next, Resources.Msg_Next,
-                                        Resources.Msg_StartApp, Resources.Msg_Login })
-                app.Send("tap " + tap);
-            app.Send("type 1 taro@example.com");
-            app.Send("type 2 Taro2017");
-            app.Send("tap " + Resources.Msg_Login);
+            var app = AppSession.StartAtHome(server.Url);
+            app.Login("taro@example.com", "Taro2017");
             return app;
         }
 

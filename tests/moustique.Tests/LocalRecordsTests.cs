@@ -9,11 +9,7 @@ namespace moustique.Tests
     {
         static AppSession Home(int row)
         {
-            var app = AppSession.Start();
-            app.Send("tap " + Resources.Msg_IsEulaArrowed);
-            app.Send("tap " + Resources.Msg_Allow);
-            for (var page = 2; page < 5; page++) app.Send("tap " + Resources.Msg_Next);
-            app.Send("tap " + Resources.Msg_StartApp);
+            var app = AppSession.StartAtHome();
             app.Send("row " + row);
             return app;
         }

@@ -9,24 +9,6 @@ namespace moustique.Tests
 {
     public class MenuTests
     {
-        static AppSession Home(StandInServer server = null)
-        {
-            var app = AppSession.Start(server?.Url);
-            app.Send("tap " + Resources.Msg_IsEulaArrowed);
-            app.Send("tap " + Resources.Msg_Allow);
-            for (var page = 2; page < 5; page++) app.Send("tap " + Resources.Msg_Next);
-            app.Send("tap " + Resources.Msg_StartApp);
-            return app;
-        }
-
-        static string Login(AppSession app, string account, string password)
-        {
-            app.Send("tap " + Resources.Msg_Login);
-            app.Send("type 1 " + account);
-            app.Send("type 2 " + password);
-            return app.Send("tap " + Resources.Msg_Login);
-        }
-
         static string Request(AppSession app)
         {
             Assert.Contains(Resources.Msg_ReqyestTest_Check, app.Send("tap " + Resources.Msg_RequestTest));
@@ -38,7 +20,7 @@ namespace moustique.Tests
         [Fact]
         public void J11_CreateAccountChecksTheFormAndFillsTheLoginAccount()
         {
-            using var app = Home();
+            using var app = AppSession.StartAtHome();
             app.Send("tap " + Resources.Msg_Login);
             Assert.Contains("[CreateAccountPage]", app.Send("tap " + Resources.Msg_CreateAccount_Menu));
             app.Send("type 1 foo");
@@ -54,7 +36,7 @@ namespace moustique.Tests
         [Fact]
         public void J13_UserIdFormChecksTheAccountAndReturns()
         {
-            using var app = Home();
+            using var app = AppSession.StartAtHome();
             app.Send("tap " + Resources.Msg_Login);
             Assert.Contains("[UserIdInputPage]", app.Send("tap " + Resources.Msg_UserId_Menu));
             Assert.Contains(Resources.Dlg_Msg_ErrNoAccount, Save(app));
@@ -70,12 +52,12 @@ namespace moustique.Tests
         public async Task J36_RequestWalksTheStepsWhenLoggedIn_AndNoLeavesHomeWorking()
         {
             await using var server = await StandInServer.StartAsync();
-            using var app = Home(server);
+            using var app = AppSession.StartAtHome(server.Url);
             app.Send("tap " + Resources.Msg_RequestTest);
             Assert.Contains("[TopPage]", app.Send("answer " + Resources.Msg_No));
             Assert.Contains("[MedicalCheckHistoryPage]", app.Send("row 0"));
             app.Send("back");
-            Login(app, "taro@example.com", "Taro2017");
+            app.Login("taro@example.com", "Taro2017");
             Assert.Contains(Resources.Msg_RequestTest_1, Request(app));
             Assert.Contains("[RequestTestSecondPage]", app.Send("tap " + Resources.Msg_No));
             Assert.Contains("[RequestTestThirdPage]", app.Send("tap " + Resources.Msg_Next));
@@ -91,11 +73,11 @@ namespace moustique.Tests
         public async Task RequestChecksTheLogin_NeverLoggedIn_TokenRefused_ServerDown()
         {
             await using var server = await StandInServer.StartAsync();
-            using var app = Home(server);
+            using var app = AppSession.StartAtHome(server.Url);
             Assert.Contains(Resources.Dlg_Msg_ErrNeverLogin, Request(app));
             Assert.Contains(Resources.Msg_Login + " [SettingMenuPage]", app.Send("answer " + Resources.Msg_Yes));
             app.Send("back");
-            Login(app, "hanako@example.com", "Hanako2017");
+            app.Login("hanako@example.com", "Hanako2017");
             lock (server.State) server.State.Accounts.Single(a => a.UserId == 1002).Password = "Hanako2018";
             using var again = app.Restart();
             again.Send("answer " + Resources.Msg_OK);
@@ -111,8 +93,8 @@ namespace moustique.Tests
         public async Task J38_PushSwitchesAreKeptAfterARestart()
         {
             await using var server = await StandInServer.StartAsync();
-            using var app = Home(server);
-            Login(app, "taro@example.com", "Taro2017");
+            using var app = AppSession.StartAtHome(server.Url);
+            app.Login("taro@example.com", "Taro2017");
             app.Send("menu");
             Assert.Contains(Resources.Msg_SettingReceiveKensaResult, app.Send("row 4"));
             app.Send("toggle 1");
@@ -128,8 +110,8 @@ namespace moustique.Tests
         public async Task J39_PushWhileOpen_HomeAsksThenSyncs_OtherPagesAskThenGoHome()
         {
             await using var server = await StandInServer.StartAsync();
-            using var app = Home(server);
-            Login(app, "hanako@example.com", "Hanako2017");
+            using var app = AppSession.StartAtHome(server.Url);
+            app.Login("hanako@example.com", "Hanako2017");
             lock (server.State) server.State.Tests.Single(t => t.QrCode == "SQ00000018").TestStatus = 2;
             Assert.Contains(Resources.Dlg_Msg_NotificationBodyTop, app.Send("push kensa"));
             Assert.DoesNotContain("<list_icon_new>  " + Resources.Top_menu_infection, app.Send("answer " + Resources.Msg_Cancel));
@@ -146,8 +128,8 @@ namespace moustique.Tests
         public async Task J40_StartFromAPush_KensaSyncsResults_InfoMarksNoticesNew()
         {
             await using var server = await StandInServer.StartAsync();
-            using var app = Home(server);
-            Login(app, "hanako@example.com", "Hanako2017");
+            using var app = AppSession.StartAtHome(server.Url);
+            app.Login("hanako@example.com", "Hanako2017");
             app.Send("menu");
             app.Send("row 3");
             app.Send("back");
@@ -163,7 +145,7 @@ namespace moustique.Tests
         [Fact]
         public void J41_TutorialSwitchShowsTheTutorialAtTheNextStart()
         {
-            using var app = Home();
+            using var app = AppSession.StartAtHome();
             app.Send("menu");
             Assert.Contains("switch 1: off", app.Send("row 3"));
             app.Send("toggle 1");
@@ -174,7 +156,7 @@ namespace moustique.Tests
         [Fact]
         public void J42_AboutShowsTheVersionAndTheLegalTexts()
         {
-            using var app = Home();
+            using var app = AppSession.StartAtHome();
             app.Send("menu");
             var version = typeof(Resources).Assembly.GetName().Version.ToString(3);
             Assert.Contains(Resources.Msg_Version + version, app.Send("row 4"));
@@ -188,7 +170,7 @@ namespace moustique.Tests
         [Fact]
         public void J43_HelpShowsTheHelpText()
         {
-            using var app = Home();
+            using var app = AppSession.StartAtHome();
             app.Send("menu");
             Assert.Contains(Resources.Msg_Help + " [SettingMenuPage]", app.Send("row 5"));
             Assert.Contains(Resources.Msg_HelpContents, app.Screen);

@@ -7,14 +7,6 @@ namespace moustique.Tests
     {
         static string Tap(AppSession app, string text) => app.Send("tap " + text);
 
-        static void AcceptTermsAndWalkTutorial(AppSession app)
-        {
-            Tap(app, Resources.Msg_IsEulaArrowed);
-            Tap(app, Resources.Msg_Allow);
-            for (var page = 2; page < 5; page++) Tap(app, Resources.Msg_Next);
-            Tap(app, Resources.Msg_StartApp);
-        }
-
         [Fact]
         public void J01_TermsAreAcceptedOnlyAfterTheCheckRow()
         {
@@ -44,8 +36,7 @@ namespace moustique.Tests
         [Fact]
         public void J03_HomeLoggedOutShowsRowsLoginAndTheSideMenu()
         {
-            using var app = AppSession.Start();
-            AcceptTermsAndWalkTutorial(app);
+            using var app = AppSession.StartAtHome();
             Assert.Contains("[" + Resources.Msg_Login + "]", app.Screen);
             Assert.Contains("row 5: <list_biochemistry_icon>  " + Resources.Top_menu_biochemistry, app.Screen);
             var menu = app.Send("menu");
