@@ -5,38 +5,18 @@ using Xamarin.Forms;
 namespace moustique.Converters
 {
     /// <summary>
-    /// For ChangeSettingPage: true when the parameter names the setting type held in value
-    /// ("Mail", "ChgMail", "Pass" or "Reset").
+    /// For ChangeSettingPage: SettingTypeToBooleanConverter2 plus the mail setting, which is true for
+    /// the parameter "Mail".
     /// </summary>
-    public class SettingTypeToBooleanConverter : IValueConverter
+    public class SettingTypeToBooleanConverter : SettingTypeToBooleanConverter2, IValueConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        public new object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value is int settingType && parameter is string targetParamStr)
+            if (value is int settingType && settingType == CommonDef.MstqSettingTypeMail)
             {
-                if (settingType == CommonDef.MstqSettingTypeMail)
-                {
-                    return targetParamStr.Equals("Mail");
-                }
-                else if (settingType == CommonDef.MstqSettingTypeChgMail)
-                {
-                    return targetParamStr.Equals("ChgMail");
-                }
-                else if (settingType == CommonDef.MstqSettingTypePassword)
-                {
-                    return targetParamStr.Equals("Pass");
-                }
-                else if (settingType == CommonDef.MstqSettingTypeReset)
-                {
-                    return targetParamStr.Equals("Reset");
-                }
+                return "Mail".Equals(parameter);
             }
-            return false;
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return null;
+            return base.Convert(value, targetType, parameter, culture);
         }
     }
 }
