@@ -17,9 +17,7 @@ namespace moustique.ViewModels
             IPageDialogService pageDialogService)
             : base(eventAggregator, navigationService, mstqContentsService, pageDialogService)
         {
-            // The category is fixed: the result and graph pages publish item names with
-            // SelectedCategoryEvent, which must not replace it.
-            eventAggregator.GetEvent<SelectedCategoryEvent>().Unsubscribe(OnSelectedCategoryReceived);
+            // The page lists one category only, whenever the home page's event for it arrives.
             _category = Resources.Top_menu_bloodtest;
         }
     }

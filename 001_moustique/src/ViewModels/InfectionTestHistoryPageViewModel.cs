@@ -465,7 +465,7 @@ namespace moustique.ViewModels
         /// <summary>
         /// 選択されていたカテゴリを受け取る
         /// </summary>
-        protected void OnSelectedCategoryReceived(string category)
+        private void OnSelectedCategoryReceived(string category)
         {
             this._category = category;
             // The category is also stored in settings, so CreateItems can pick it up even if the
