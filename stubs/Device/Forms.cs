@@ -21,7 +21,6 @@ namespace DeviceStandIn
             Device.PlatformServices = new PlatformServices(phone);
             Device.Info = new PhoneInfo();
             Device.SetIdiom(TargetIdiom.Phone);
-            Ticker.SetDefault(new PhoneTicker(phone));
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
             return phone;
         }

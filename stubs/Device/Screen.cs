@@ -3,7 +3,6 @@
 // index (each row's cell built from the list's template with its item), plot series with their points,
 // then the open alert with its buttons. Text inside something tappable starts with "> ".
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -193,11 +192,11 @@ namespace DeviceStandIn
                 Line("<plot: no model>");
                 return;
             }
-            // X as the axis labels it (dates, or the app's own label formatter), else the number.
+            // X as the app's label formatter labels it, else the number.
             var xAxis = model.Axes.FirstOrDefault(a => a.IsHorizontal());
             string X(double x)
             {
-                var label = xAxis is DateTimeAxis ? DateTimeAxis.ToDateTime(x).ToString("yyyy-MM-dd") : xAxis?.LabelFormatter?.Invoke(x);
+                var label = xAxis?.LabelFormatter?.Invoke(x);
                 return string.IsNullOrEmpty(label) ? x.ToString("0.##") : label;
             }
             foreach (var series in model.Series)
@@ -207,20 +206,12 @@ namespace DeviceStandIn
             }
         }
 
+        /// <summary>The app gives its points as lists of DataPoint, in Points or as ItemsSource.</summary>
         static IEnumerable<DataPoint> Points(Series series)
         {
             if (!(series is DataPointSeries pointSeries)) return Enumerable.Empty<DataPoint>();
             if (pointSeries.Points.Count > 0 || pointSeries.ItemsSource == null) return pointSeries.Points;
-            return pointSeries.ItemsSource.Cast<object>().Select(item =>
-                item is DataPoint point ? point
-                : item is IDataPointProvider provider ? provider.GetDataPoint()
-                : new DataPoint(Number(item, pointSeries.DataFieldX), Number(item, pointSeries.DataFieldY)));
-        }
-
-        static double Number(object item, string property)
-        {
-            var value = property == null ? null : item.GetType().GetProperty(property)?.GetValue(item);
-            return value is DateTime date ? DateTimeAxis.ToDouble(date) : Convert.ToDouble(value ?? double.NaN);
+            return pointSeries.ItemsSource.Cast<DataPoint>();
         }
     }
 }
