@@ -398,13 +398,6 @@ namespace moustique.ViewModels
         }
 
 
-        /// <summary>
-        /// This is one re-entrance guard shared by every button handler, so a second tap on any
-        /// button is ignored while one runs. Every early exit must clear it. OnAppearing also
-        /// clears it, so a path that leaves it set keeps the buttons inert until the page appears
-        /// again.
-        /// </summary>
-        private bool _locker = false;
 
 
         /// <summary>

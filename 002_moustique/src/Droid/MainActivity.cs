@@ -114,11 +114,11 @@ namespace moustique.Droid
             {
                 navigate = mdp.Detail as CustomNavigatePage;
             }
-                
+            var modal = app.MainPage.Navigation.ModalStack.LastOrDefault();
             if (app != null && navigate != null && navigate.Navigation.NavigationStack.Count > 0)
 			{
 				var childrenCountAC = navigate.Navigation.NavigationStack.Count - 1;
-				var navigationItemViewModel = navigate.Navigation.NavigationStack[childrenCountAC].BindingContext as BaseViewModel;
+				var navigationItemViewModel = (modal ?? navigate.Navigation.NavigationStack[childrenCountAC]).BindingContext as BaseViewModel;
 				if (navigationItemViewModel != null && navigationItemViewModel.OnBackButtonPressed())
 				{
 					return;

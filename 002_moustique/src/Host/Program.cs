@@ -75,14 +75,16 @@ namespace moustique.Host
             return mdp == null ? app.MainPage as CustomNavigatePage : mdp.Detail as CustomNavigatePage;
         }
 
-        /// <summary>MainActivity.OnBackPressed: the top page's view model first, then Forms' own handling
-        /// (modal first, then the stack); with nothing to go back to, Android closes the app.</summary>
+        /// <summary>MainActivity.OnBackPressed: the view model of the page on show (the top modal page, else the
+        /// top of the shown stack) first, then Forms' own handling (modal first, then the stack); with nothing to go
+        /// back to, Android closes the app.</summary>
         static void OnBackPressed(DeviceStandIn.Phone phone)
         {
             var navigate = ShownNavigatePage();
+            var modal = app.MainPage.Navigation.ModalStack.LastOrDefault();
             if (app != null && navigate != null && navigate.Navigation.NavigationStack.Count > 0)
             {
-                var navigationItemViewModel = navigate.Navigation.NavigationStack.Last().BindingContext as BaseViewModel;
+                var navigationItemViewModel = (modal ?? navigate.Navigation.NavigationStack.Last()).BindingContext as BaseViewModel;
                 if (navigationItemViewModel != null && navigationItemViewModel.OnBackButtonPressed())
                 {
                     return;
