@@ -25,8 +25,8 @@ namespace moustique.Tests
             app.Send("type 2 Wrong2017");
             Assert.Contains(Resources.Dlg_Msg_ErrLoginFailed, app.Send("tap " + Resources.Msg_Login));
             app.Send("answer " + Resources.Msg_OK);
-            app.Send("back");
-            var home = app.Login("taro@example.com", "Taro2017");
+            app.Send("type 2 Taro2017"); // the same view takes the right password after a wrong one
+            var home = app.Send("tap " + Resources.Msg_Login);
             Assert.Contains("Yamada Taro", home);
             Assert.DoesNotContain("[" + Resources.Msg_Login + "]", home);
             using var again = app.Restart();
@@ -55,6 +55,8 @@ namespace moustique.Tests
             await using var server = await StandInServer.StartAsync();
             using var app = AppSession.StartAtHome(server.Url);
             app.Send("tap " + Resources.Msg_Login);
+            app.Send("tap " + Resources.Msg_ForgetPassword_Menu);
+            Assert.Contains(Resources.Msg_Login + " [SettingMenuPage]", app.Send("back")); // back from the reset view: the login view
             app.Send("tap " + Resources.Msg_ForgetPassword_Menu);
             Assert.Contains(Resources.Dlg_Msg_ErrNoResetAccount, Save(app));
             app.Send("answer " + Resources.Msg_OK);

@@ -74,7 +74,7 @@ namespace moustique.Tests
         }
 
         [Fact]
-        public async Task J17_GraphsPlotTheStoredResults_AndOneOpensInDetail()
+        public async Task J17_GraphsPlotTheStoredResults_AndOneOpensInDetail_BackKeepsTheCategory()
         {
             await using var server = await StandInServer.StartAsync();
             using var app = LoggedIn(server);
@@ -89,6 +89,12 @@ namespace moustique.Tests
             app.Send("back");
             Assert.Contains("[BloodTestHistoryPage]", app.Send("back"));
             Assert.Contains("2017/04/05  <list_fat_type_icon>  Lifestyle check (14 items)", app.Screen);
+            // The history page rebuilt by back takes no item name that the pages above publish as its category.
+            Row(app, "2017/04/05");
+            app.Send("row 0");
+            app.Send("back");
+            app.Send("back");
+            Assert.Contains("[BloodTestResultPage]", Row(app, "2017/04/05"));
         }
 
         [Fact]

@@ -123,6 +123,22 @@ namespace moustique.Tests
         }
 
         [Fact]
+        public void J35_WithSevenRecords_BothLinesAndTheHighlightShowTheOpenRecordsWindow()
+        {
+            using var app = Home(1);
+            for (var day = 1; day <= 7; day++)
+            {
+                app.Send("tap " + Resources.Msg_Input);
+                SaveDiet(app, "2026-10-0" + day, "17" + day, "6" + day);
+            }
+            app.Send("row 3");
+            var graphs = app.Send("tap " + Resources.ResultGraphView);
+            Assert.Contains("(10/02, 65.08) (10/03, 65.84) (10/04, 66.61) (10/05, 67.38) (10/06, 68.15)", graphs);
+            Assert.Contains("(10/02, 62) (10/03, 63) (10/04, 64) (10/05, 65) (10/06, 66)", graphs);
+            Assert.Contains("plot LineSeries: (10/04, 64)", graphs);
+        }
+
+        [Fact]
         public void J31_J32_EditAndDeleteADietRecord()
         {
             using var app = Home(1);

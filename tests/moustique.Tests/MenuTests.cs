@@ -168,12 +168,18 @@ namespace moustique.Tests
         }
 
         [Fact]
-        public void J43_HelpShowsTheHelpText()
+        public void J43_HelpShowsTheHelpText_BackReturnsToThePageBelow()
         {
             using var app = AppSession.StartAtHome();
+            app.Send("row 1");
             app.Send("menu");
             Assert.Contains(Resources.Msg_Help + " [SettingMenuPage]", app.Send("row 5"));
             Assert.Contains(Resources.Msg_HelpContents, app.Screen);
+            Assert.Contains("[DietHistoryPage]", app.Send("back"));
+            // The page below still works, and an input form closes with back, unsaved.
+            Assert.Contains("[DietInputPage]", app.Send("tap " + Resources.Msg_Input));
+            Assert.Contains("[DietHistoryPage]", app.Send("back"));
+            Assert.DoesNotContain("row 0:", app.Screen);
         }
     }
 }

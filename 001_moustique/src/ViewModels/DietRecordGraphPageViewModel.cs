@@ -248,20 +248,11 @@ namespace moustique.ViewModels
                 var pickDataValue = _localContentsService.GetDietWeightResultItemPick(false);
                 List<MstqGraphData> pickDataValues = pickDataValue.ToList();
                 // The standard-weight chart draws this list as its main line and the measured
-                // values as the grey diamond line. It is cut to five entries, either the first
-                // five or the last five, depending on whether _baseCurrentIndex is below 5.
+                // values as the grey diamond line. It is cut to GetGraphData's five-entry window,
+                // which starts _currentCount entries before _baseCurrentIndex.
                 if (pickDataValues.Count > 5)
                 {
-                    if(_baseCurrentIndex >=0 && _baseCurrentIndex < 5)
-                    {
-                        // The start argument simplifies to 5, so this keeps the first five
-                        // entries.
-                        pickDataValues.RemoveRange((pickDataValues.Count - (pickDataValues.Count - 5)), pickDataValues.Count - 5);
-                    }
-                    else
-                    {
-                        pickDataValues.RemoveRange(0, pickDataValues.Count - 5);
-                    }
+                    pickDataValues = pickDataValues.GetRange(_baseCurrentIndex - _currentCount, 5);
                 }
                 // The roles swap here: the measured points go to the grey series and the
                 // standard-weight points become data, so the axes and highlight below use the

@@ -366,7 +366,9 @@ namespace moustique.ViewModels
             else
             {
                 // The result page is navigated to before ResultPageEvent is published below, so
-                // this order must be kept for the page to receive the data.
+                // this order must be kept for the page to receive the data. The pages above publish
+                // item names with the category event, so this page stops taking it.
+                _eventAggregator.GetEvent<SelectedCategoryEvent>().Unsubscribe(OnSelectedCategoryReceived);
                 await this._navigationService.NavigateAsync(_category == Resources.Top_menu_bloodtest ? "BloodTestResultPage" : "InfectionTestResultPage");
             }
 
