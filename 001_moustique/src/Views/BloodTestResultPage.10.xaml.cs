@@ -6,11 +6,6 @@ namespace moustique.Views
 {
     public partial class BloodTestResultPage : CustomContentPage
     {
-        public BloodTestResultPage()
-        {
-            InitializeComponent();
-        }
-
         private sealed partial class ck
         {
             internal object LoadDataTemplate()

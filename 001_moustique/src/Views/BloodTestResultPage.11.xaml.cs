@@ -3,7 +3,7 @@ using moustique.Helper;
 using Xamarin.Forms;
 
 namespace moustique.Views {
-    public partial class BloodTestResultPage : moustique.Views.CustomContentPage {
+    public partial class BloodTestResultPage : CustomContentPage {
         private sealed partial class cl {
             /// <summary>
             /// Builds one list row in three stacked parts: the header with kind icon and

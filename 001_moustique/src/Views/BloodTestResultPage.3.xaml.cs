@@ -4,7 +4,7 @@ namespace moustique.Views
     using moustique.Helper;
     using Xamarin.Forms;
 
-    public partial class BloodTestResultPage : global::moustique.Views.CustomContentPage
+    public partial class BloodTestResultPage : CustomContentPage
     {
         private sealed partial class MedicalCheckTemplateBLoader
         {

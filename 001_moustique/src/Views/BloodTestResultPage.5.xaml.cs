@@ -8,11 +8,9 @@ using AutoMapper;
 
 
 using moustique.Helper;
-using Calletra.Common.Dto.ViewModel.Result;
 
 namespace moustique.Views
 {
-	[XamlFilePath("100_Views/BloodTestResultPage.xaml")]
 	public partial class BloodTestResultPage : CustomContentPage
 	{
 		/// <summary>
@@ -30,7 +28,7 @@ namespace moustique.Views
 			return null;
 		}
 
-		private ViewCell CreateKensaResultCell()
+		private ViewCell CreateMedicalCheckTemplateCCell()
 		{
 			var rootGrid = new Grid
 			{

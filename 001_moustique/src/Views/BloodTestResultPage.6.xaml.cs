@@ -22,7 +22,7 @@ namespace moustique.Views
             return null;
         }
 
-        private ViewCell CreateKensaResultCell()
+        private ViewCell CreateMedicalCheckTemplateDCell()
         {
             // A missing converter comes back as null; the casts still succeed and the bindings
             // below then run without conversion.

@@ -13,6 +13,7 @@ using OxyPlot.Annotations;
 using OxyPlot.Xamarin.Forms;
 
 using moustique.Helper;
+using moustique.CustomDataTemplateSelector;
 
 namespace moustique.Views
 {	
@@ -24,7 +25,17 @@ namespace moustique.Views
         public BloodTestResultPage(IEventAggregator eventAggregator)
         {
             InitializeComponent();
-            listView.ItemTemplate = new DataTemplate(CreateKensaResultCell);
+            listView.ItemTemplate = new MedicalCheckResultDataTemplateSelector
+            {
+                MedicalCheckTemplateA = new DataTemplate(new ce { parentValues = new object[] { this } }.LoadDataTemplate),
+                MedicalCheckTemplateB = new DataTemplate(new MedicalCheckTemplateBLoader { parentValues = new object[] { this } }.LoadDataTemplate),
+                MedicalCheckTemplateC = new DataTemplate(CreateMedicalCheckTemplateCCell),
+                MedicalCheckTemplateD = new DataTemplate(CreateMedicalCheckTemplateDCell),
+                MedicalCheckTemplateE = new DataTemplate(new ci { parentValues = new object[] { this } }.LoadDataTemplate),
+                MedicalCheckTemplateF = new DataTemplate(CreateKensaResultCell),
+                MedicalCheckTemplateG = new DataTemplate(new ck { parentValues = new object[] { this } }.LoadDataTemplate),
+                MedicalCheckTemplateI = new DataTemplate(new cl { parentValues = new object[] { this } }.LoadDataTemplate)
+            };
             NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
             eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);
             OverrideBackButton = true;

@@ -5,6 +5,6 @@ namespace moustique.Views
 	using Xamarin.Forms.Xaml;
 	
 	
-	public partial class MedicalCheckResultPage : moustique.Views.CustomContentPage {
+	public partial class MedicalCheckResultPage : CustomContentPage {
 	}
 }

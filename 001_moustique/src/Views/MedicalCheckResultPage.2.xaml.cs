@@ -1,4 +1,3 @@
-using XLabs.Forms.Controls;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -7,7 +7,6 @@ using OxyPlot.Xamarin.Forms;
 
 namespace moustique.Views
 {
-	[XamlFilePath("Views/MedicalCheckResultPage.xaml")]
 	public partial class MedicalCheckResultPage : CustomContentPage
 	{
 	}

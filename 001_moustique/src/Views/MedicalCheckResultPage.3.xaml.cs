@@ -5,6 +5,7 @@ using OxyPlot;
 using Prism.Services;
 using Prism.Events;
 using System;
+using moustique.CustomDataTemplateSelector;
 
 
 namespace moustique.Views
@@ -20,6 +21,17 @@ namespace moustique.Views
 		{
 			// Must run first in the constructor, since it builds the XAML element tree.
 			InitializeComponent ();
+			listView.ItemTemplate = new MedicalCheckResultDataTemplateSelector
+			{
+				MedicalCheckTemplateA = (DataTemplate)Resources["loadDataTemplate"],
+				MedicalCheckTemplateB = new DataTemplate(new ResultItemCellTemplate { parentValues = new object[] { this } }.LoadDataTemplate),
+				MedicalCheckTemplateC = new DataTemplate(new cp { parentValues = new object[] { this } }.LoadDataTemplate),
+				MedicalCheckTemplateD = new DataTemplate(new cq { parentValues = new object[] { this } }.LoadDataTemplate),
+				MedicalCheckTemplateE = new DataTemplate(new ResultItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate),
+				MedicalCheckTemplateF = new DataTemplate(LoadDataTemplate),
+				MedicalCheckTemplateG = new DataTemplate(new ct { parentValues = new object[] { this } }.LoadDataTemplate),
+				MedicalCheckTemplateI = new DataTemplate(new cu { parentValues = new object[] { this } }.LoadDataTemplate)
+			};
 
 			NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
 			eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);

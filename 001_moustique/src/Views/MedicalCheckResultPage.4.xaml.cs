@@ -2,7 +2,7 @@ namespace moustique.Views
 {
 	using Xamarin.Forms;
 
-	public partial class MedicalCheckResultPage : global::moustique.Views.CustomContentPage
+	public partial class MedicalCheckResultPage : CustomContentPage
 	{
 		private sealed partial class cq
 		{

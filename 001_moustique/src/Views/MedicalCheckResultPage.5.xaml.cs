@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace moustique.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MedicalCheckResultPage : CustomContentPage
     {
     }

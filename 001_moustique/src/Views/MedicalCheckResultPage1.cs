@@ -2,7 +2,7 @@ using Xamarin.Forms;
 using moustique.Helper;
 namespace moustique.Views
 {
-	public partial class MedicalCheckResultPage : global::moustique.Views.CustomContentPage {
+	public partial class MedicalCheckResultPage : CustomContentPage {
 		private sealed partial class ct {
 			internal object LoadDataTemplate ()
 			{
