@@ -44,20 +44,25 @@ namespace moustique.Tests
         }
 
         [Fact]
-        public async Task J15_ResultShowsEachCategoryTab_ADisabledTabDoesNothing()
+        public async Task J15_ResultShowsEachCategoryTab_EachRowInItsItemsTemplate_ADisabledTabDoesNothing()
         {
             await using var server = await StandInServer.StartAsync();
             using var app = LoggedIn(server);
             var result = Result(app, Resources.Top_menu_bloodtest, "2017/04/05");
             Assert.Contains("Lifestyle check (14 items) [BloodTestResultPage]", result);
-            Assert.Contains("row 1: HbA1c  <list_detail_jadge_icon_2>  5.9  %", result);
-            Assert.Contains("Total cholesterol  <list_detail_jadge_icon_3>  231  mg/dL", app.Send("tap LipidMetaboIcon"));
-            Assert.Contains("Uric acid  <list_detail_jadge_icon_3>  7.6", app.Send("tap UricAcidIcon"));
-            Assert.Contains("Creatinine  <list_detail_jadge_icon_1>  0.90", app.Send("tap RenalFuncIcon"));
-            Assert.Contains("Gamma-GTP  <list_detail_jadge_icon_3>  88", app.Send("tap LiverFuncIcon"));
+            // Each row in its own item's template, with that template's range labels.
+            Assert.Contains("row 1: HbA1c  5.9  %  ▼  5.5  5.9  6.4", result);
+            var lipid = app.Send("tap LipidMetaboIcon");
+            Assert.Contains("Total cholesterol  <list_detail_jadge_icon_3>  231  mg/dL  ▼  140  199  219  259", lipid);
+            Assert.Contains("HDL cholesterol  <list_detail_jadge_icon_1>  52  mg/dL  ▼  30  40  119" + System.Environment.NewLine, lipid);
+            Assert.Contains("Uric acid  <list_detail_jadge_icon_3>  7.6  mg/dL  ▼  2.1  7.0  7.5  8.9", app.Send("tap UricAcidIcon"));
+            Assert.Contains("Creatinine  <list_detail_jadge_icon_1>  0.90  mg/dL  ▼  1.00  1.10  1.30" + System.Environment.NewLine, app.Send("tap RenalFuncIcon"));
+            var liver = app.Send("tap LiverFuncIcon");
+            Assert.Contains("Albumin  <list_detail_jadge_icon_1>  4.4  g/dL  ▼  3.6  4.0" + System.Environment.NewLine, liver);
+            Assert.Contains("Gamma-GTP  <list_detail_jadge_icon_3>  88", liver);
             app.Send("back");
             Assert.Contains("[" + Resources.Kensa_item_cho + "] (disabled)", Row(app, Resources.Kensa_item_diabetes));
-            Assert.Contains("row 0: Glucose", app.Send("tap LipidMetaboIcon"));
+            Assert.Contains("Glucose  104  mg/dL", app.Send("tap LipidMetaboIcon"));
         }
 
         [Fact]

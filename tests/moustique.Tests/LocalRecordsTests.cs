@@ -46,11 +46,12 @@ namespace moustique.Tests
             app.Send("tap " + Resources.Msg_Input);
             Assert.Contains(string.Format(Resources.Msg_InputErrorFormat_LargerThan_Small, Resources.Msg_TotalProtein, 0), app.Send("tap " + Resources.Msg_Regist));
             app.Send("answer " + Resources.Msg_OK);
-            // J23 + J26: the saved record opens in its result, graded, in category tabs.
+            // J23 + J26: the saved record opens in its result, graded, in category tabs, each row in its item's template.
             var result = SaveCheck(app, "2026-11-02", "5.4");
             Assert.Contains("[MedicalCheckResultPage]", result);
-            Assert.Contains("row 1: " + Resources.Msg_HbA1c + "  <list_detail_jadge_icon_1>  5.4", result);
-            Assert.Contains("row 1: " + Resources.Msg_Creatinine, app.Send("tap RenalFuncIcon"));
+            Assert.Contains("row 0: <list_detail_jadge_icon_1>  Normal", result);
+            Assert.Contains("row 1: " + Resources.Msg_HbA1c + "  5.4  %(NGSP)  ▼  5.5  5.9  6.4", result);
+            Assert.Contains(Resources.Msg_HDLCholesterol + "  <list_detail_jadge_icon_1>  55  mg/dL  ▼  30  40  119" + System.Environment.NewLine, app.Send("tap LipidMetaboIcon"));
             app.Send("back");
             app.Send("tap " + Resources.Msg_Input);
             SaveCheck(app, "2026-12-01", "6.6");
@@ -84,7 +85,7 @@ namespace moustique.Tests
             Assert.Contains(string.Format(Resources.Msg_InputErrorFormat_LargerThan_Small, Resources.Msg_HbA1c, 0), app.Send("tap " + Resources.Msg_Regist));
             app.Send("answer " + Resources.Msg_OK);
             app.Send("type " + Resources.Msg_HbA1c + " 6.6");
-            Assert.Contains("row 1: " + Resources.Msg_HbA1c + "  <list_detail_jadge_icon_3>  6.6", app.Send("tap " + Resources.Msg_Regist));
+            Assert.Contains("row 1: " + Resources.Msg_HbA1c + "  6.6  %(NGSP)", app.Send("tap " + Resources.Msg_Regist));
             // J25: No keeps the record, Yes deletes it.
             app.Send("back");
             app.Send("action 0 " + Resources.Msg_Delete);

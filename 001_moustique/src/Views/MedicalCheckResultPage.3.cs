@@ -7,6 +7,7 @@ using OxyPlot.Xamarin.Forms;
 
 namespace moustique.Views
 {
+	[XamlFilePath("Views/MedicalCheckResultPage.xaml")]
 	public partial class MedicalCheckResultPage : CustomContentPage
 	{
 	}

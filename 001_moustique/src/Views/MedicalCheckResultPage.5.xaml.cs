@@ -3,6 +3,7 @@ using Xamarin.Forms.Xaml;
 
 namespace moustique.Views
 {
+	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MedicalCheckResultPage : CustomContentPage
     {
     }

@@ -5,5 +5,10 @@ namespace moustique.Views
     /// </summary>
     public partial class MedicalCheckResultPage : CustomContentPage
     {
+        /// <summary>
+        /// Base receives this key; the code shows no other page-specific setup.
+        /// </summary>
+        public MedicalCheckResultPage () : base ("MedicalCheckResultPageCustom") { 
+        }
     }
 }
