@@ -90,7 +90,7 @@ namespace moustique.Host
                     return;
                 }
             }
-            var root = app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage;
+            var root = modal ?? app.MainPage;
             if (!root.SendBackButtonPressed())
             {
                 phone.Close("back from the first page: Android closed the app");
