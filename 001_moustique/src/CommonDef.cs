@@ -859,15 +859,7 @@ namespace moustique
                 }
                 else if (testkind.Equals(Resources.Kensa_item_tm4f))
                 {
-                    // This branch also checks sex, so for sex 0 it returns code 13 instead of 14.
-                    if (sex == 0)
-                    {
-                        return MstqTestKindTumor4m;
-                    }
-                    else
-                    {
-                        return MstqTestKindTumor4f;
-                    }
+                    return MstqTestKindTumor4f;
                 }
                 else if (testkind.Equals(Resources.Kensa_item_hepa))
                 {
