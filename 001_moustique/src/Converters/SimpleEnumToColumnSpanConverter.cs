@@ -16,9 +16,9 @@ namespace moustique.Converters
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // A span of 0 comes back for null, for an unknown template and for an unlisted result;
-            // it is never adjusted to at least 1.
-            int retvalue = 0;
+            // A span of 1 comes back for null, for an unknown template and for an unlisted result,
+            // since a grid span must be at least 1.
+            int retvalue = 1;
 
             if (value != null)
             {
