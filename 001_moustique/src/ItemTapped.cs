@@ -29,6 +29,7 @@ namespace moustique
             {
                 // Only ListView targets are subscribed. The handler reads the command at tap time,
                 // so later changes to the property take effect.
+                obj.ItemTapped -= OnItemTapped;
                 obj.ItemTapped += OnItemTapped;
             }
         }
