@@ -334,9 +334,8 @@ namespace moustique
                     }
                     else
                     {
-                        user.IsCurrent = true;
-                        _connection.Insert(user);
-                        isFound = true;
+                        user.IsCurrent = false;
+                        _connection.Update(user);
                     }
                         
                 }
@@ -345,8 +344,7 @@ namespace moustique
 
 
 
-                // isFound stays false only when the table has no rows, because both loop branches
-                // set it.
+                // isFound stays false when no stored row has the given UserId.
                 if (!isFound)
                 {
                     var userInfo = userInfoModel;
@@ -362,14 +360,24 @@ namespace moustique
         {
             // One transaction wraps all users. SaveUserInfo still takes the lock per item, and
             // readers return null until Commit.
-            _connection.BeginTransaction();
-
-            foreach(var userInfo in userInfos)
+            lock (Locker)
             {
-                SaveUserInfo(userInfo);
-            }
+                _connection.BeginTransaction();
+                try
+                {
+                    foreach(var userInfo in userInfos)
+                    {
+                        SaveUserInfo(userInfo);
+                    }
 
-            _connection.Commit();
+                    _connection.Commit();
+                }
+                catch
+                {
+                    _connection.Rollback();
+                    throw;
+                }
+            }
         }
 
         public bool SaveTestKit(KensaModel kensaModel, bool isRead = false)
@@ -407,16 +415,28 @@ namespace moustique
 
         public void SaveTestKitAll(IEnumerable<KensaModel> testKits)
         {
-            if(!_connection.IsInTransaction)
-                _connection.BeginTransaction();
-
-            foreach(var test in testKits)
+            lock (Locker)
             {
-                var newTestResult = SaveTestKit(test);
-            }
+                if(!_connection.IsInTransaction)
+                    _connection.BeginTransaction();
 
-            if (_connection.IsInTransaction)
-                _connection.Commit();
+                try
+                {
+                    foreach(var test in testKits)
+                    {
+                        var newTestResult = SaveTestKit(test);
+                    }
+
+                    if (_connection.IsInTransaction)
+                        _connection.Commit();
+                }
+                catch
+                {
+                    if (_connection.IsInTransaction)
+                        _connection.Rollback();
+                    throw;
+                }
+            }
         }
 
         /// <summary>
@@ -490,25 +510,34 @@ namespace moustique
                 if(!_connection.IsInTransaction)
                     _connection.BeginTransaction();
 
-                foreach (var testResult in testResults)
+                try
                 {
-                    var table = _connection.Table<KensaResultModel>()
-                        .Where(x => x.QRcode.Equals(testResult.QRcode));
-                    var item = table.Where(x => x.ItemCode == testResult.ItemCode);
-
-                    if (item == null || (item != null && item.Count() <= 0))
-                        ret = _connection.Insert(testResult);
-
-                    else
+                    foreach (var testResult in testResults)
                     {
-                        var result = item.First();
-                        result.ResultValue = testResult.ResultValue;
-                        _connection.Update(result);
-                    }
-                }
+                        var table = _connection.Table<KensaResultModel>()
+                            .Where(x => x.QRcode.Equals(testResult.QRcode));
+                        var item = table.Where(x => x.ItemCode == testResult.ItemCode);
 
-                if (_connection.IsInTransaction)
-                    _connection.Commit();
+                        if (item == null || (item != null && item.Count() <= 0))
+                            ret = _connection.Insert(testResult);
+
+                        else
+                        {
+                            var result = item.First();
+                            result.ResultValue = testResult.ResultValue;
+                            _connection.Update(result);
+                        }
+                    }
+
+                    if (_connection.IsInTransaction)
+                        _connection.Commit();
+                }
+                catch
+                {
+                    if (_connection.IsInTransaction)
+                        _connection.Rollback();
+                    throw;
+                }
             }
             return ret;
         }
