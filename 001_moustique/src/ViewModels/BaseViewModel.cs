@@ -126,6 +126,19 @@ namespace moustique.ViewModels
                 // マスタデータ取得
                 ret = await mstqContents.GetMasterDataAsync();
 
+                if (ret != 0)
+                {
+                    if (!silent)
+                    {
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            _ = pageDialogService.DisplayAlert(Resources.Error, Resources.Dlg_Msg_ErrServerFailed, Resources.Msg_OK);
+                        });
+                    }
+
+                    return ret;
+                }
+
                 // 気になるサイトの更新
                 ret = await mstqContents.Sync();
 
