@@ -92,6 +92,7 @@ namespace moustique.ViewModels
             // The date labels are rebuilt on every load so the formatter never shows dates from an
             // earlier item.
             _graphDateList.Clear();
+            _currentCount = -1;
             int count = 0;
             foreach (var item in datas)
             {
@@ -139,14 +140,14 @@ namespace moustique.ViewModels
             x_series.MajorGridlineStyle = LineStyle.None;
             x_series.MajorGridlineThickness = 0.7;
             x_series.IntervalLength = 60;
-            // The visible range is fixed at X = 6, so with more than five exams the later points
-            // fall outside both the view and the absolute limit.
+            // The visible range is X = 6, so five exams fit; the absolute maximum leaves one unit
+            // after the last exam, so later exams can be panned into view.
             x_series.Maximum = 6;
             // Points start at X = 1, so the minimum is one unit left of the first exam (X = 0) to
             // leave room for the marker. data.Min throws on an empty list, so at least one result
             // is required.
             x_series.Minimum = data.Min(x => x.X) - 1;
-            x_series.AbsoluteMaximum = 6;
+            x_series.AbsoluteMaximum = Math.Max(6, data.Max(x => x.X) + 1);
             x_series.AbsoluteMinimum = data.Min(x => x.X) - 1;
             renderer.Axes.Add(x_series);
 
@@ -174,9 +175,9 @@ namespace moustique.ViewModels
             plot_series1.StrokeThickness = 0;
             plot_series1.BrokenLineThickness = 0;
             plot_series1.Color = OxyColor.FromArgb(217, 36, 180, 224);
-            // The shaded band spans the whole visible X range and uses the Y maximum already
+            // The shaded band spans the whole X range and uses the Y maximum already
             // computed, so the axes must be configured before this call.
-            plot_series1.ItemsSource = GetReferenceDataPoint(itemCode, x_series.Maximum, x_series.Minimum, y_series.Maximum);
+            plot_series1.ItemsSource = GetReferenceDataPoint(itemCode, x_series.AbsoluteMaximum, x_series.Minimum, y_series.Maximum);
             renderer.Series.Add(plot_series1);
 
             var plot_series2 = new LineSeries();
@@ -193,10 +194,12 @@ namespace moustique.ViewModels
 
             var datas = new List<DataPoint>();
             // _currentCount is set only when an exam date equals the selected exam's date; if none
-            // matches it keeps its earlier value (initially -1) and ElementAt throws or highlights
-            // the wrong point.
-            var point = data.ElementAt(_currentCount);
-            datas.Add(point);
+            // matches it stays -1 and no point is highlighted.
+            if (_currentCount >= 0 && _currentCount < data.Count)
+            {
+                var point = data.ElementAt(_currentCount);
+                datas.Add(point);
+            }
 
             var plot_series3 = new LineSeries();
             plot_series3.LineStyle = LineStyle.None;
