@@ -515,7 +515,17 @@ namespace moustique.ViewModels
 		{
 			Task.Run(() =>
 			{
-				SetGraphDataImple();
+				try
+				{
+					SetGraphDataImple();
+				}
+				catch (Exception)
+				{
+					Device.BeginInvokeOnMainThread(() =>
+					{
+						_locker = false;
+					});
+				}
 			});
 		}
 
@@ -742,8 +752,8 @@ namespace moustique.ViewModels
 				return null;
 			}
 
-			// _graphDateList is one list shared by every chart's x-axis formatter, so after
-			// several charts are built it holds the dates of the last one.
+			// _graphDateList collects the dates of the chart being built. GetPlotModel gives each
+			// chart's x-axis formatter its own copy of it.
 			_graphDateList.Clear();
 
 			int startIndex = 0;
@@ -757,10 +767,11 @@ namespace moustique.ViewModels
 				renewalCount = kensaList.Count;
 			}
 
+			_currentCount = -1;
 			for (int i = 0; i < kensaList.Count; i++)
 			{
 				// This is exact DateTime equality with the item's checkup date. If no result
-				// matches, startIndex stays 0 and _currentCount keeps the value it had before.
+				// matches, startIndex stays 0 and _currentCount stays -1.
 				if (kensaList.ElementAt(i).TestDate.Equals(_currentItem.GetKensaDate()))
 				{
 					_currentCount = i;
@@ -818,7 +829,8 @@ namespace moustique.ViewModels
 
 			LinearAxis xUoaAxDef = new LinearAxis();
 			xUoaAxDef.Position = AxisPosition.Bottom;
-			xUoaAxDef.LabelFormatter = DateTimeFormatter;
+			var dateList = new List<string>(_graphDateList);
+			xUoaAxDef.LabelFormatter = x => DateTimeFormatter(dateList, x);
 			xUoaAxDef.Angle = 0;
 			// Only iOS and Android set font sizes and tick spacing. Other platforms keep OxyPlot's
 			// defaults.
@@ -921,10 +933,13 @@ namespace moustique.ViewModels
 			model.Series.Add(graph1PointsSeriesValue);
 
 			// The selected date is drawn a second time as its own one-point series with a larger,
-			// filled marker so it stands out. _currentCount must be a valid index within data.
+			// filled marker so it stands out. Nothing is highlighted when no result matches the date.
 			List<DataPoint> theChosenOne = new List<DataPoint>();
-			var dp = data.ElementAt(_currentCount);
-			theChosenOne.Add(dp);
+			if (_currentCount >= 0 && _currentCount < data.Count)
+			{
+				var dp = data.ElementAt(_currentCount);
+				theChosenOne.Add(dp);
+			}
 
 			LineSeries graphTheChosenOne = new LineSeries();
 			graphTheChosenOne.LineStyle = LineStyle.Solid;
@@ -1141,15 +1156,15 @@ namespace moustique.ViewModels
 
 		/// <summary>
 		/// Maps an x-axis value to the MM/dd label of the point at that position. Points are
-		/// numbered from 1 in GetDataPoint, so x = 1 reads _graphDateList[0]. Non-integer and
+		/// numbered from 1 in GetDataPoint, so x = 1 reads dateList[0]. Non-integer and
 		/// out-of-range values, such as 0 and 6 at the axis ends, get an empty label.
 		/// </summary>
-		private string DateTimeFormatter(double index)
+		private string DateTimeFormatter(List<string> dateList, double index)
 		{
 			var roundIndex = Math.Round(index);
-			if (index > 0 && index <= _graphDateList.Count && index.Equals(roundIndex))
+			if (index > 0 && index <= dateList.Count && index.Equals(roundIndex))
 			{
-				return _graphDateList[(int)index - 1];
+				return dateList[(int)index - 1];
 			}
 
 			return string.Empty;
