@@ -19,6 +19,7 @@ namespace moustique.ViewModels
         {
             _navigationService = navigationService;
             _pageDialogService = pageDialogService;
+            _eventAggregator = eventAggregator;
 
             // With no network, the page reports it and navigates back before subscribing to events
             // or creating commands.
@@ -28,7 +29,6 @@ namespace moustique.ViewModels
                 _navigationService.GoBackAsync();
                 return;
             }
-            _eventAggregator = eventAggregator;
             // The setting type arrives through this event rather than through navigation
             // parameters. Until it arrives, CurrentSettingType stays 0.
             _eventAggregator.GetEvent<ChangeSettingEvent>().Subscribe(OnChangeSettingTypeReceived);
@@ -177,7 +177,7 @@ namespace moustique.ViewModels
                 {
                     IsBusy = false;
                     // Each known failure code maps to its own message and keeps the user on this
-                    // page for a retry. A code not listed here leaves _locker set.
+                    // page for a retry. A code not listed here only clears _locker.
                     if (result == CommonDef.MstqErrNotConnectedNetwork)
                     {
                         await _pageDialogService.DisplayAlert(Resources.Error, Resources.Dlg_Msg_ErrNoNetwork, Resources.Msg_OK);
@@ -219,6 +219,7 @@ namespace moustique.ViewModels
                         _locker = false;
                         return;
                     }
+                    _locker = false;
                 }
             }
             catch (Exception)
