@@ -159,7 +159,7 @@ namespace moustique.ViewModels
 			set
 			{
 				SetProperty(ref _bloodTypeSelectedItem, value);
-				_userInfoModel.BloodType = _bloodTypeSelectedItem++;
+				_userInfoModel.BloodType = _bloodTypeSelectedItem;
 			}
 		}
 
