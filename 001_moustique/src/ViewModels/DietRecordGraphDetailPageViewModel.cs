@@ -26,6 +26,7 @@ namespace moustique.ViewModels
         private MstqTestContents _currentItem;
         private List<string> _graphDateList = new List<string>();
         private int _currentCount = -1;
+        private int _windowStart = 0;
         private ViewModelController _controller;
 
         public DietRecordGraphDetailPageViewModel(
@@ -117,6 +118,7 @@ namespace moustique.ViewModels
             List<MstqGraphData> allData = _localContentsService.GetDietRecordResultItemPick(itemCode, true).ToList();
             int count = 0;
             _currentCount = -1;
+            _windowStart = 0;
 
             _graphDateList.Clear();
             foreach (MstqGraphData data in allData)
@@ -145,7 +147,9 @@ namespace moustique.ViewModels
                         // Leading records are dropped so the selected record becomes the fifth
                         // point. For example, selected index 6 removes 6 + 1 - 5 = 2 records, and
                         // the selected record ends up at index 4.
-                        allData.RemoveRange(0, (_currentCount + 1) - 5);
+                        _windowStart = (_currentCount + 1) - 5;
+                        allData.RemoveRange(0, _windowStart);
+                        allData.RemoveRange(5, allData.Count - 5);
                         _currentCount = 5 - 1;
                         DateTime kensaDate = TimeZoneInfo.ConvertTime(time, TimeZoneInfo.Local);
                         _graphDateList.Add(kensaDate.ToString("MM/dd"));
@@ -184,8 +188,9 @@ namespace moustique.ViewModels
                 {
                     if (_currentCount >= 0 && _currentCount < 5)
                     {
-                        // The selected date lies in the first five, so the first five records are
-                        // kept.
+                        // The selected date lies in the shown window, so the five records of that
+                        // window are kept.
+                        bmiData.RemoveRange(0, Math.Min(_windowStart, bmiData.Count - 5));
                         bmiData.RemoveRange(5, bmiData.Count - 5);
                     }
                     else
