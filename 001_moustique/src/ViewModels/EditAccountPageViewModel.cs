@@ -104,10 +104,8 @@ namespace moustique.ViewModels
             set
             {
                 SetProperty(ref _bloodTypeSelectedItem, value);
-                // The post-increment stores the selected index into BloodType first and only then
-                // bumps the backing field. After any assignment the getter returns one more than
-                // the value just set, and no change notification is raised for that.
-                _userInfoModel.BloodType = _bloodTypeSelectedItem++;
+                // Stores the selected index into BloodType. The getter returns the value just set.
+                _userInfoModel.BloodType = _bloodTypeSelectedItem;
             }
         }
 
@@ -144,10 +142,10 @@ namespace moustique.ViewModels
             set
             {
                 SetProperty(ref _nationalitySelectedItem, value);
-                // Indexes _countryArray directly, so the setter throws if the list is null (the
-                // constructor returned early without a network) or the index is out of range, for
-                // example -1 from a picker with nothing selected.
-                _userInfoModel.Nationality = _countryArray[_nationalitySelectedItem];
+                // Indexes _countryArray directly. If the list is null (the constructor returned
+                // early without a network) null is stored; otherwise the setter throws if the index
+                // is out of range, for example -1 from a picker with nothing selected.
+                _userInfoModel.Nationality = _countryArray?[_nationalitySelectedItem];
             }
         }
 
@@ -198,7 +196,7 @@ namespace moustique.ViewModels
                 SetProperty(ref _countrySelectedItem, value);
                 // Same indexing rule as NationalitySelectedItem. This setter and the Country
                 // setter both write _userInfoModel.Country, so whichever runs last wins.
-                _userInfoModel.Country = _countryArray[_countrySelectedItem];
+                _userInfoModel.Country = _countryArray?[_countrySelectedItem];
             }
         }
 
@@ -329,9 +327,11 @@ namespace moustique.ViewModels
             _navigationService = navigationService;
             _pageDialogService = pageDialogService;
             _controller = new ViewModelController(eventAggregator, navigationService, mstqContents, pageDialogService);
-            // Without a network the constructor returns before _mstqContents, _countryArray and
-            // RegistButtonClickedCommand are assigned, and no stored profile is loaded. Bindings
-            // to those members then see null.
+            RegistButtonClickedCommand = new DelegateCommand(RegistButtonClicked);
+
+            // Without a network the constructor returns before _mstqContents and _countryArray
+            // are assigned, and no stored profile is loaded. Bindings to those members then see
+            // null.
             if (!CommonDef.IsNetworking())
             {
                 // The alert task is not awaited, so construction continues while the dialog is
@@ -345,8 +345,6 @@ namespace moustique.ViewModels
             // and country setters index into it.
             _countryArray = _mstqContents.GetMasterCountry();
 
-			RegistButtonClickedCommand = new DelegateCommand(RegistButtonClicked);
-
             UserInfoModel modelA = _mstqContents.GetUserInfo();
             if(modelA != null)
             {
@@ -354,8 +352,7 @@ namespace moustique.ViewModels
                 FirstNameSpel = modelA.FirstNameSpel;
                 LastName = modelA.LastName;
                 LastNameSpel = modelA.LastNameSpel;
-                // Because of the post-increment in the setter, BloodTypeSelectedItem reads as
-                // BloodType + 1 after this line. For example, a stored 0 becomes 1.
+                // BloodTypeSelectedItem reads as the stored BloodType after this line.
                 BloodTypeSelectedItem = modelA.BloodType;
                 Birthday = modelA.Birthday;
                 // A stored value missing from the list gives -1, which is mapped to index 0 so the
