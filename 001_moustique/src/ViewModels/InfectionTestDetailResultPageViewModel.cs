@@ -75,6 +75,7 @@ namespace moustique.ViewModels
             AccountName = CommonDef.GetDisplayAccountName(userInfo);
 
             _controller = new ViewModelController(eventAggregator,navigationService,mstqContentsService,pageDialogService);
+            LoginButtonClickedCommand = new DelegateCommand(LoginButtonClicked);
 
             Title = Resources.Msg_BloodTestResult;
         }
