@@ -89,6 +89,7 @@ namespace moustique.ViewModels
             var mstqList = values.ToList();
             _graphDateList.Clear();
             var count = 0;
+            this._currentCount = -1;
             foreach (var mstq in mstqList)
             {
                 var date = mstq.TestDate;
@@ -154,13 +155,13 @@ namespace moustique.ViewModels
             horizontalAxis.MajorGridlineStyle = LineStyle.Solid;
             horizontalAxis.MajorGridlineThickness = 0.7;
             horizontalAxis.IntervalLength = 60;
-            // The maximum is fixed at 6 regardless of count, so only points with X up to 6 fall
-            // inside the axis range.
+            // The maximum of 6 shows points 1 to 5. The absolute maximum leaves one slot after
+            // the last point, so later points, the selected one too, can be panned into view.
             horizontalAxis.Maximum = 6;
             // X values start at 1, so the minimum is normally 0. Min throws
             // InvalidOperationException when data is empty.
             horizontalAxis.Minimum = data.Min(x => x.X) - 1;
-            horizontalAxis.AbsoluteMaximum = 6;
+            horizontalAxis.AbsoluteMaximum = Math.Max(6, data.Max(x => x.X) + 1);
             horizontalAxis.AbsoluteMinimum = data.Min(x => x.X) - 1;
             plotModel.Axes.Add(horizontalAxis);
 
@@ -191,7 +192,7 @@ namespace moustique.ViewModels
             series.Color = OxyColor.FromArgb(217, 36, 180, 224);
             // The normal-range band spans the full X range. Its height comes from the reference
             // values for itemCode.
-            series.ItemsSource = this.GetReferenceDataPoint(itemCode, horizontalAxis.Maximum, horizontalAxis.Minimum, verticalAxis.Maximum);
+            series.ItemsSource = this.GetReferenceDataPoint(itemCode, horizontalAxis.AbsoluteMaximum, horizontalAxis.Minimum, verticalAxis.Maximum);
             plotModel.Series.Add(series);
 
             // These are dots only: LineStyle.None draws markers without connecting lines.
