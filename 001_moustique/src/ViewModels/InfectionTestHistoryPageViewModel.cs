@@ -263,7 +263,10 @@ namespace moustique.ViewModels
                     });
                     countNo++;
                 }
-                ItemList = bindDataList;
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    ItemList = bindDataList;
+                });
             }
 
             // This releases the lock that CreateItems takes before loading starts. It runs even
