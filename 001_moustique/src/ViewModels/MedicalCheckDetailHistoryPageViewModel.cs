@@ -263,16 +263,19 @@ namespace moustique.ViewModels
                 forShowContents = this._localContentsService.GetKensaResultItemPickForDetail(Resources.Msg_MedicalCheckRegist, this.Name, true);
             }
             // HbA1c and glucose both turn on the note area, each with its own comment text.
-            if (this.Name.Equals(Resources.Msg_HbA1c))
+            Device.BeginInvokeOnMainThread(() =>
             {
-                this.IsHbA1CContent = true;
-                this.ValueComment = Resources.Msg_DetailListComment;
-            }
-            else if (this.Name.Equals(Resources.Msg_Glucose))
-            {
-                this.IsHbA1CContent = true;
-                this.ValueComment = Resources.Msg_DetailListComment2;
-            }
+                if (this.Name.Equals(Resources.Msg_HbA1c))
+                {
+                    this.IsHbA1CContent = true;
+                    this.ValueComment = Resources.Msg_DetailListComment;
+                }
+                else if (this.Name.Equals(Resources.Msg_Glucose))
+                {
+                    this.IsHbA1CContent = true;
+                    this.ValueComment = Resources.Msg_DetailListComment2;
+                }
+            });
             int i = 0;
             ObservableCollection<DetailHistoryItem> items = new ObservableCollection<DetailHistoryItem>();
             foreach (MstqGraphData current in forShowContents)
@@ -301,11 +304,11 @@ namespace moustique.ViewModels
             }
             // A whole new collection is assigned, so the view gets one property change instead of
             // one per row.
-            this.HistoryItems = items;
             // The lock is released on the main thread, the same thread that reads it in
             // OnBackButtonPressed.
             Device.BeginInvokeOnMainThread(() =>
             {
+                this.HistoryItems = items;
                 this._locker = false;
             });
         }
