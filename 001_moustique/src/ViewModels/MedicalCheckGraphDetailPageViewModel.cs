@@ -64,6 +64,7 @@ namespace moustique.ViewModels
             IEnumerable<MstqGraphData> result = _localContentsService.GetKensaResultItemPick(testkind, itemCode, true);
             List<MstqGraphData> list = result.ToList();
             _graphDateList.Clear();
+            _currentCount = -1;
             int count = 0;
             foreach (MstqGraphData item in list)
             {
@@ -122,13 +123,13 @@ namespace moustique.ViewModels
             xAxis.MajorGridlineThickness = 0.7d;
             xAxis.IntervalLength = 60d;
             // The fixed maximum of 6 keeps at most six points in view. Points 1 to 5 fit, with one
-            // slot of space after them. Setting AbsoluteMaximum to the same value stops panning or
-            // zooming beyond it.
+            // slot of space after them. AbsoluteMaximum leaves one slot after the last point, so
+            // later points can be panned into view.
             xAxis.Maximum = 6;
             // Points start at x = 1, so the minimum is 0, leaving a blank slot before the first
             // point. Min throws on an empty list, so at least one result is required.
             xAxis.Minimum = data.Min(x => x.X) - 1;
-            xAxis.AbsoluteMaximum = 6;
+            xAxis.AbsoluteMaximum = Math.Max(6, data.Max(x => x.X) + 1);
             xAxis.AbsoluteMinimum = data.Min(x => x.X) - 1;
 
             plot.Axes.Add(xAxis);
@@ -158,7 +159,7 @@ namespace moustique.ViewModels
             normalArea.BrokenLineThickness = 0;
             normalArea.Color = OxyColor.FromArgb(217,36,180,224);
             // The shaded band spans the whole x range and is clipped to the top of the y axis.
-            normalArea.ItemsSource = GetReferenceDataPoint(itemCode, xAxis.Maximum, xAxis.Minimum, yAxis.Maximum);
+            normalArea.ItemsSource = GetReferenceDataPoint(itemCode, xAxis.AbsoluteMaximum, xAxis.Minimum, yAxis.Maximum);
             plot.Series.Add(normalArea);
 
             LineSeries lineSeries = new LineSeries();
