@@ -497,8 +497,8 @@ namespace moustique.ViewModels
                 // グラフに表示するデータを取得
                 var dataResult = _localContentsService.GetKensaResultItemPick(Resources.Top_menu_medical, itemCode, false);
                 var graphData = dataResult.ToList();
-                // The date labels are rebuilt from scratch for each graph, so the labels always
-                // come from the graph built most recently.
+                // The date labels are rebuilt from scratch for each graph; GetPlotModel gives
+                // each graph's axis its own copy of them.
                 _graphDateList.Clear();
 
                 DateTime tempDate;
@@ -514,8 +514,8 @@ namespace moustique.ViewModels
                 if (backward <= 0)
                     backward = graphData.Count;
                 // This finds the position of the selected test by matching its date. If no result
-                // has that date, the window starts at 0 and _currentCount keeps the value it had
-                // before.
+                // has that date, the window starts at 0 and _currentCount stays -1.
+                _currentCount = -1;
                 for (var i = 0; i < graphData.Count; i++)
                 {
                     if (graphData.ElementAt(i).TestDate.Equals(_currentItem.GetKensaDate()))
@@ -584,7 +584,8 @@ namespace moustique.ViewModels
 
             var a1Xaxis = new LinearAxis();
             a1Xaxis.Position = AxisPosition.Bottom;
-            a1Xaxis.LabelFormatter = DateTimeFormatter;
+            var dateList = new List<string>(_graphDateList);
+            a1Xaxis.LabelFormatter = x => DateTimeFormatter(dateList, x);
             a1Xaxis.Angle = 0;
             if (Device.OS == TargetPlatform.Android)
             {
@@ -688,10 +689,13 @@ namespace moustique.ViewModels
             // The selected test is drawn again as a larger, filled marker on top of the other
             // points.
             List<DataPoint> highlightData = new List<DataPoint>();
-            // _currentCount must be an index into data. It is set inside the window by
-            // GetGraphData above.
-            DataPoint highlightPoint = data.ElementAt(_currentCount);
-            highlightData.Add(highlightPoint);
+            // _currentCount is an index into data when GetGraphData above found the selected
+            // test; otherwise no point is highlighted.
+            if (_currentCount >= 0 && _currentCount < data.Count)
+            {
+                DataPoint highlightPoint = data.ElementAt(_currentCount);
+                highlightData.Add(highlightPoint);
+            }
 
             var highlightDataPoint = new LineSeries();
             highlightDataPoint.LineStyle = LineStyle.None;
@@ -923,16 +927,16 @@ namespace moustique.ViewModels
         /// <summary>
         /// DateTimeFormatter functions
         /// </summary>
-        private string DateTimeFormatter(double index)
+        private string DateTimeFormatter(List<string> dateList, double index)
         {
             // Only whole-number X values from 1 up to the number of labels get a date. Gridlines
             // between points and the padded ends of the axis get no label.
             var rounded = Math.Round(index);
             if (index > 0 && 
-                index <= _graphDateList.Count && 
+                index <= dateList.Count && 
                 index.Equals(rounded))
 			{
-				return _graphDateList[(int)(index - 1)];
+				return dateList[(int)(index - 1)];
             }
             
             return string.Empty;
