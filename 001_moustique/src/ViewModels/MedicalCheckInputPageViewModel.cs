@@ -432,8 +432,8 @@ namespace moustique.ViewModels
 
 
             // With a kit id only the results are sent. Without one, date, sex, height and weight
-            // are sent too; height and weight use double.Parse, which throws on empty or
-            // non-numeric text because they are never checked above.
+            // are sent too; height and weight are parsed here, and text that is empty or not a
+            // number shows an alert and posts nothing.
             if (!string.IsNullOrEmpty(QRCode))
             {
                 controller.CheckResultContents.Post(
@@ -445,13 +445,22 @@ namespace moustique.ViewModels
             }
             else
             {
+                double height, weight;
+                if (!double.TryParse(Height, out height) || !double.TryParse(Weight, out weight))
+                {
+                    await _pageDialogService.DisplayAlertAsync(
+                        Resources.Msg_Error,
+                        Resources.Dlg_Msg_EnteringInvalidValue,
+                        Resources.Msg_Ok);
+                    return;
+                }
                 controller.CheckResultContents.Post(
                     _localContents.RefStrCheck(),
                     _kensaResults,
                     InputDate,
                     SexSelectedItem,
-                    double.Parse(Height),
-                    double.Parse(Weight)
+                    height,
+                    weight
                     );
 
             }
