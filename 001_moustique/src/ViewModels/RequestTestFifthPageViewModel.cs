@@ -146,8 +146,7 @@ namespace moustique.ViewModels
         {
             //cloud-dbの生成
             MstqTestContents test = new MstqTestContents();
-            // The test record is built from the stored profile rather than the edited form fields,
-            // so edits on this screen do not reach it.
+            // The test record is built from the edited form fields on this screen.
             UserInfoModel User = _mstqContentsService.GetUserInfo();
             if(User != null)
             {
@@ -155,9 +154,9 @@ namespace moustique.ViewModels
                 if(!string.IsNullOrEmpty(Code))
                 {
                     test.Create(Code);
-                    test.SetSex(User.Sex);
-                    test.SetHeight(User.Height);
-                    test.SetWeight(User.Weight);
+                    test.SetSex(SexSelectedItem);
+                    test.SetHeight(Height);
+                    test.SetWeight(Weight);
                 }
             }
         }
