@@ -158,14 +158,17 @@ namespace moustique.ViewModels
 		}
 		private async Task RefreshImple()
 		{
-			await _mstqContentsService.Sync();
-			IsNewContents();
-			// IsBusy and _locker are reset on the main thread because RefreshImple runs from
-			// Task.Run on a worker thread.
-			Device.BeginInvokeOnMainThread(() => {
-				IsBusy = false;
-				_locker = false;
-			});
+			try {
+				await _mstqContentsService.Sync();
+			} finally {
+				// Menus, IsBusy and _locker are updated on the main thread because RefreshImple
+				// runs from Task.Run on a worker thread.
+				Device.BeginInvokeOnMainThread(() => {
+					IsNewContents();
+					IsBusy = false;
+					_locker = false;
+				});
+			}
 		}
 
 		/// <summary>
