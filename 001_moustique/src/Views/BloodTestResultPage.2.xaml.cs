@@ -16,7 +16,7 @@ namespace moustique.Views {
 			// body position instruction image start up setting
 			BodyPositionIcon.Rotation = 180.0 * pos;
 			BodyPositionLabel.Text = BodyPositionsStrings.Values [pos];
-			BodyPositionsGrid.Children.Add (BodyPositionLabel, 0, -GetButtonWidth() / 2, 10, GetButtonWidth() * 2 - 20);
+			BodyPositionsGrid.Children.Add (BodyPositionLabel, 0, GetButtonWidth() / 2, 10, GetButtonWidth() * 2 - 20);
 			ContentScroll.ScrollToAsync (0, 0, false);
 
 			BodyPositionsGrid.PropertyChanged += (sender, args) => {
