@@ -62,9 +62,10 @@ namespace moustique.Views
 			}
 		}
 
-		void OnHepatitisIconClicked(object sender, EventArgs e){
+		async void OnHepatitisIconClicked(object sender, EventArgs e){
 			FadeIcon (true);
-			Task.Delay (100);
+			// Let the 500 ms fade finish, then pause 100 ms before fading back.
+			await Task.Delay (500 + 100);
 			FadeIcon (false);
 		}
 
