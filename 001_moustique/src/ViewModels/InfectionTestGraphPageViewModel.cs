@@ -692,6 +692,7 @@ namespace moustique.ViewModels
 				last = list.Count;
 			}
 
+			_currentCount = -1;
 			for (var i = 0; i < list.Count; i++)
 			{
 				if (list.ElementAt(i).TestDate.Equals(_currentItem.GetKensaDate()))
@@ -745,7 +746,8 @@ namespace moustique.ViewModels
 			//X軸（日付）
 			var dateAxis = new LinearAxis();
 			dateAxis.Position = AxisPosition.Bottom;
-			dateAxis.LabelFormatter = DateTimeFormatter;
+			var dateList = new List<string>(_graphDateList);
+			dateAxis.LabelFormatter = x => DateTimeFormatter(dateList, x);
 
 			dateAxis.Angle = 0;
 			//フォントサイズ項目
@@ -846,10 +848,13 @@ namespace moustique.ViewModels
 
 			//2本目の線
 			var endList = new List<DataPoint>();
-			// _currentCount must be a valid index into data, so GetGraphData must run for this
-			// item just before this call.
-			DataPoint endpoint = data.ElementAt(_currentCount);
-			endList.Add(endpoint);
+			// _currentCount is an index into data when GetGraphData found the selected test;
+			// otherwise no point is highlighted.
+			if (_currentCount >= 0 && _currentCount < data.Count)
+			{
+				DataPoint endpoint = data.ElementAt(_currentCount);
+				endList.Add(endpoint);
+			}
 			var data2 = new LineSeries();
 			data2.LineStyle = LineStyle.Solid;
 			data2.BrokenLineThickness = 0;
@@ -942,15 +947,15 @@ namespace moustique.ViewModels
 
 		/// <summary>
 		/// Maps an X position to its date label. Only whole positions from 1 to the label count get
-		/// a label. Example: 3 gives _graphDateList[2], while 2.5, 0 and 6 give an empty string, so
+		/// a label. Example: 3 gives dateList[2], while 2.5, 0 and 6 give an empty string, so
 		/// gridline ticks between points stay blank.
 		/// </summary>
-		private string DateTimeFormatter(double index)
+		private string DateTimeFormatter(List<string> dateList, double index)
 		{
 			var result = Math.Round(index);
-			if (index > 0 && index <= _graphDateList.Count && index.Equals(result))
+			if (index > 0 && index <= dateList.Count && index.Equals(result))
 			{
-				return _graphDateList[(int)index - 1];
+				return dateList[(int)index - 1];
 			}
 			return string.Empty;
 		}
