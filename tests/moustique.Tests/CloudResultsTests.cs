@@ -118,6 +118,16 @@ namespace moustique.Tests
         }
 
         [Fact]
+        public async Task J21_AWomansFourMarkerTestPlotsItsOwnResults()
+        {
+            await using var server = await StandInServer.StartAsync();
+            using var app = AppSession.StartAtHome(server.Url);
+            app.Login("hanako@example.com", "Hanako2017");
+            Result(app, Resources.Top_menu_cancer, "2017/04/01");
+            Assert.Contains("plot LineSeries: (04/01, 6.2)", app.Send("tap " + Resources.ResultGraphView));
+        }
+
+        [Fact]
         public async Task J19_ResultListsValuesWithTheirStandards()
         {
             await using var server = await StandInServer.StartAsync();

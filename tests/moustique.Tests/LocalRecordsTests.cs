@@ -46,6 +46,10 @@ namespace moustique.Tests
             app.Send("tap " + Resources.Msg_Input);
             Assert.Contains(string.Format(Resources.Msg_InputErrorFormat_LargerThan_Small, Resources.Msg_TotalProtein, 0), app.Send("tap " + Resources.Msg_Regist));
             app.Send("answer " + Resources.Msg_OK);
+            // J23: all values but no height: an error, nothing is saved.
+            for (var i = 0; i < Items.Length; i++) app.Send("type " + Items[i] + " 1");
+            Assert.Contains(Resources.Dlg_Msg_EnteringInvalidValue, app.Send("tap " + Resources.Msg_Regist));
+            app.Send("answer " + Resources.Msg_OK);
             // J23 + J26: the saved record opens in its result, graded, in category tabs, each row in its item's template.
             var result = SaveCheck(app, "2026-11-02", "5.4");
             Assert.Contains("[MedicalCheckResultPage]", result);
@@ -137,6 +141,16 @@ namespace moustique.Tests
             Assert.Contains("(10/02, 65.08) (10/03, 65.84) (10/04, 66.61) (10/05, 67.38) (10/06, 68.15)", graphs);
             Assert.Contains("(10/02, 62) (10/03, 63) (10/04, 64) (10/05, 65) (10/06, 66)", graphs);
             Assert.Contains("plot LineSeries: (10/04, 64)", graphs);
+            // The detail of a record past the fifth newest: five points, both lines in its window.
+            app.Send("back");
+            app.Send("row 5");
+            app.Send("tap " + Resources.ResultGraphView);
+            var detail = app.Send("tap " + Resources.Msg_StdWeight);
+            Assert.Contains("(10/06, 68.15) (10/05, 67.38) (10/04, 66.61) (10/03, 65.84) (10/02, 65.08)", detail);
+            Assert.Contains("(10/06, 66) (10/05, 65) (10/04, 64) (10/03, 63) (10/02, 62)", detail);
+            app.Send("back");
+            Assert.Contains("(10/06, 21.31) (10/05, 21.22) (10/04, 21.14) (10/03, 21.05) (10/02, 20.96)" + System.Environment.NewLine,
+                app.Send("tap " + Resources.Msg_BMI));
         }
 
         [Fact]
