@@ -6,7 +6,7 @@ namespace moustique.Views
 {
     public partial class BloodTestResultPage : CustomContentPage
     {
-        private sealed partial class ck
+        private sealed partial class MedicalCheckTemplateGLoader
         {
             internal object LoadDataTemplate()
             {

@@ -4,7 +4,7 @@ using Xamarin.Forms;
 
 namespace moustique.Views {
     public partial class BloodTestResultPage : CustomContentPage {
-        private sealed partial class cl {
+        private sealed partial class MedicalCheckTemplateILoader {
             /// <summary>
             /// Builds one list row in three stacked parts: the header with kind icon and
             /// description, the item line with name, value and unit, and the four-band gauge with

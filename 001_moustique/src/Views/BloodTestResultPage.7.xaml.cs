@@ -5,7 +5,7 @@ namespace moustique.Views
 {
     public partial class BloodTestResultPage : CustomContentPage
     {
-        private sealed partial class ci
+        private sealed partial class MedicalCheckTemplateELoader
         {
             /// <summary>
             /// Builds one list row: the header with name, kind icon, value and unit, then the

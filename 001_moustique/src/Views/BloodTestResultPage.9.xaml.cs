@@ -27,14 +27,14 @@ namespace moustique.Views
             InitializeComponent();
             listView.ItemTemplate = new MedicalCheckResultDataTemplateSelector
             {
-                MedicalCheckTemplateA = new DataTemplate(new ce { parentValues = new object[] { this } }.LoadDataTemplate),
+                MedicalCheckTemplateA = new DataTemplate(new MedicalCheckTemplateALoader { parentValues = new object[] { this } }.LoadDataTemplate),
                 MedicalCheckTemplateB = new DataTemplate(new MedicalCheckTemplateBLoader { parentValues = new object[] { this } }.LoadDataTemplate),
                 MedicalCheckTemplateC = new DataTemplate(CreateMedicalCheckTemplateCCell),
                 MedicalCheckTemplateD = new DataTemplate(CreateMedicalCheckTemplateDCell),
-                MedicalCheckTemplateE = new DataTemplate(new ci { parentValues = new object[] { this } }.LoadDataTemplate),
+                MedicalCheckTemplateE = new DataTemplate(new MedicalCheckTemplateELoader { parentValues = new object[] { this } }.LoadDataTemplate),
                 MedicalCheckTemplateF = new DataTemplate(CreateKensaResultCell),
-                MedicalCheckTemplateG = new DataTemplate(new ck { parentValues = new object[] { this } }.LoadDataTemplate),
-                MedicalCheckTemplateI = new DataTemplate(new cl { parentValues = new object[] { this } }.LoadDataTemplate)
+                MedicalCheckTemplateG = new DataTemplate(new MedicalCheckTemplateGLoader { parentValues = new object[] { this } }.LoadDataTemplate),
+                MedicalCheckTemplateI = new DataTemplate(new MedicalCheckTemplateILoader { parentValues = new object[] { this } }.LoadDataTemplate)
             };
             NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);
             eventAggregator.GetEvent<NavigationFromMasterDetailPageEvent>().Subscribe(NavigationEventRecieve);

@@ -4,7 +4,7 @@ namespace moustique.Views
 {
 	public partial class BloodTestResultPage : CustomContentPage
 	{
-		private sealed partial class ce
+		private sealed partial class MedicalCheckTemplateALoader
 		{
 			internal object LoadDataTemplate ()
 			{

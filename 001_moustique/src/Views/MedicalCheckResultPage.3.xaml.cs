@@ -25,12 +25,12 @@ namespace moustique.Views
 			{
 				MedicalCheckTemplateA = (DataTemplate)Resources["loadDataTemplate"],
 				MedicalCheckTemplateB = new DataTemplate(new ResultItemCellTemplate { parentValues = new object[] { this } }.LoadDataTemplate),
-				MedicalCheckTemplateC = new DataTemplate(new cp { parentValues = new object[] { this } }.LoadDataTemplate),
-				MedicalCheckTemplateD = new DataTemplate(new cq { parentValues = new object[] { this } }.LoadDataTemplate),
+				MedicalCheckTemplateC = new DataTemplate(new MedicalCheckTemplateCLoader { parentValues = new object[] { this } }.LoadDataTemplate),
+				MedicalCheckTemplateD = new DataTemplate(new MedicalCheckTemplateDLoader { parentValues = new object[] { this } }.LoadDataTemplate),
 				MedicalCheckTemplateE = new DataTemplate(new ResultItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate),
 				MedicalCheckTemplateF = new DataTemplate(LoadDataTemplate),
-				MedicalCheckTemplateG = new DataTemplate(new ct { parentValues = new object[] { this } }.LoadDataTemplate),
-				MedicalCheckTemplateI = new DataTemplate(new cu { parentValues = new object[] { this } }.LoadDataTemplate)
+				MedicalCheckTemplateG = new DataTemplate(new MedicalCheckTemplateGLoader { parentValues = new object[] { this } }.LoadDataTemplate),
+				MedicalCheckTemplateI = new DataTemplate(new MedicalCheckTemplateILoader { parentValues = new object[] { this } }.LoadDataTemplate)
 			};
 
 			NavigationPage.SetBackButtonTitle(this, moustique.Resources.Msg_Back);

@@ -5,7 +5,7 @@ namespace moustique.Views {
 
 	public partial class MedicalCheckResultPage : CustomContentPage {
 
-		private sealed partial class cu {
+		private sealed partial class MedicalCheckTemplateILoader {
 
 			/// <summary>
 			/// Builds one list cell in code, in three stacked parts: the kind header, the result

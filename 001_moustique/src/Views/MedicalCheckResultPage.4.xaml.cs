@@ -4,7 +4,7 @@ namespace moustique.Views
 
 	public partial class MedicalCheckResultPage : CustomContentPage
 	{
-		private sealed partial class cq
+		private sealed partial class MedicalCheckTemplateDLoader
 		{
 			/// <summary>
 			/// Builds one list row in code: a header with name, kind icon, value and unit, then a

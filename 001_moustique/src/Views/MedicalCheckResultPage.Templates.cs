@@ -6,14 +6,14 @@ namespace moustique.Views
         // before the application's (the page, as XamlC's closures carry it).
         private sealed partial class ResultItemCellTemplate { public object[] parentValues; }
 
-        private sealed partial class cp { public object[] parentValues; }
+        private sealed partial class MedicalCheckTemplateCLoader { public object[] parentValues; }
 
-        private sealed partial class cq { public object[] parentValues; }
+        private sealed partial class MedicalCheckTemplateDLoader { public object[] parentValues; }
 
         private sealed partial class ResultItemTemplate { public object[] parentValues; }
 
-        private sealed partial class ct { public object[] parentValues; }
+        private sealed partial class MedicalCheckTemplateGLoader { public object[] parentValues; }
 
-        private sealed partial class cu { public object[] parentValues; }
+        private sealed partial class MedicalCheckTemplateILoader { public object[] parentValues; }
     }
 }

@@ -6,7 +6,7 @@ namespace moustique.Views
 {
 	public partial class MedicalCheckResultPage
 	{
-		private sealed partial class cp
+		private sealed partial class MedicalCheckTemplateCLoader
 		{
 			/// <summary>
 			/// 検査結果一覧の1行分のセルを生成する

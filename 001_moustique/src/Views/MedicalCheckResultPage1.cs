@@ -3,7 +3,7 @@ using moustique.Helper;
 namespace moustique.Views
 {
 	public partial class MedicalCheckResultPage : CustomContentPage {
-		private sealed partial class ct {
+		private sealed partial class MedicalCheckTemplateGLoader {
 			internal object LoadDataTemplate ()
 			{
 				var cell = new ViewCell ();
