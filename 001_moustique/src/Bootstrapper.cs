@@ -59,9 +59,7 @@ namespace moustique
         {
             public string Resolve(UserInfoModel source, UserInfoDto destination, string destMember, ResolutionContext context)
             {
-                var resource =source.Birthday.ToString();
-
-                return resource;
+                return source.Birthday.ToString();
             }
         }
     }

@@ -661,7 +661,7 @@ namespace moustique
 		/// </summary>
 		public int GetPercent(KensaKindType kind)
 		{
-			var result = (double)0;
+			var result = 0.0;
 			switch (kind)
 			{
 				case KensaKindType.KensaKindTP:

@@ -347,9 +347,8 @@ namespace moustique
                 // isFound stays false when no stored row has the given UserId.
                 if (!isFound)
                 {
-                    var userInfo = userInfoModel;
-                    userInfo.IsCurrent = true;
-                    _connection.Insert(userInfo);
+                    userInfoModel.IsCurrent = true;
+                    _connection.Insert(userInfoModel);
                 }
 
             }
@@ -405,7 +404,7 @@ namespace moustique
                     
                 // Returns true for a newly inserted kit, or for an existing unread kit with
                 // TestStatus 2. Otherwise returns false.
-                if(kensaModel.IsUnread && (kensaModel.TestStatus == 2))
+                if(kensaModel.IsUnread && (kensaModel.TestStatus == (int)CommonDef.KensaStatus.KensaComplete))
                 {
                     return true;
                 }

@@ -66,7 +66,7 @@ namespace moustique.ViewModels
                 IMstqContents mstqContents,
                 IPageDialogService pageDialogService)
         {
-            int ret = (int)0;
+            int ret = 0;
 
             IsBusy = true;
 
@@ -99,7 +99,7 @@ namespace moustique.ViewModels
                 IMstqContents mstqContents,
                 IPageDialogService pageDialogService)
         {
-            int ret = (int)0;
+            int ret = 0;
 
             try
             {
@@ -251,7 +251,7 @@ namespace moustique.ViewModels
                 eventAggregator.GetEvent<LoginCompletedEvent>().Publish(mstqContents.GetUserInfo());
             });
 
-            return (int)0;
+            return 0;
         }
     }
 }

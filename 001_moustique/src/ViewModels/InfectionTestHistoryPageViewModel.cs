@@ -225,23 +225,23 @@ namespace moustique.ViewModels
                     listItem.Category = _category;
                     listItem.StatusCode = data._Kensa.TestStatus;
                     int status = data._Kensa.TestStatus;   // ステータスコードを取得
-                    if (status == 0) {       // 受付中ステータス
+                    if (status == (int)CommonDef.KensaStatus.KensaApplying) {       // 受付中ステータス
                         listItem.StatusLabel = true;
                         listItem.StatusText = Resources.Msg_StatusApplying;
                         listItem.IsVisibleArrow = false;
                     }
-                    else if (status == 1) { // 検査中ステータス
+                    else if (status == (int)CommonDef.KensaStatus.KensaInspection) { // 検査中ステータス
                         listItem.StatusLabel = true;
                         listItem.StatusText = Resources.Msg_StatusInspecting;
                         listItem.IsVisibleArrow = false;
                     }
-                    else if (status == 3) {          // 再検査中始末ステータス
+                    else if (status == (int)CommonDef.KensaStatus.KensaCancel) {          // 再検査中始末ステータス
                         // Status 3 entries get no row and use up no CountNo, so the
                         // Where(TestStatus != 3) lookup in ItemTapped stays aligned with the row
                         // numbers.
                         continue;
                     }
-                    else if (status == 2) { // 確定ステータス
+                    else if (status == (int)CommonDef.KensaStatus.KensaComplete) { // 確定ステータス
                         listItem.StatusLabel = false;
                         listItem.StatusText = string.Empty;
                         listItem.IsVisibleArrow = true;
@@ -380,7 +380,7 @@ namespace moustique.ViewModels
             if (_mstqContents != null && _mstqContents.Count() > 0)
             {
                 // 選択された検査の未読フラグをオフにする
-                var publishItem = _mstqContents.Where(c => c._Kensa.TestStatus != 3).ElementAt(menuItem.CountNo);
+                var publishItem = _mstqContents.Where(c => c._Kensa.TestStatus != (int)CommonDef.KensaStatus.KensaCancel).ElementAt(menuItem.CountNo);
                 publishItem.SetIsUnread(false);
 
                 // ----------トップページの「新着検査あり」フラグを最新にしておく必要あり---------- //
