@@ -1,4 +1,4 @@
-// Runs the app as a person does: the Host's own start (002_moustique/src/Host) as a child process with
+// Runs the app as a person does: the Host's own start (moustique.Host) as a child process with
 // its own data folder, driven by the Device's typed commands.
 using System;
 using System.Collections.Concurrent;

@@ -1,4 +1,4 @@
-// Does what MainActivity does on the phone (002_moustique/src/Droid/MainActivity.cs), on the Device
+// Does what MainActivity does on the phone (moustique.Droid/MainActivity.cs), on the Device
 // stand-in: AutoMapper, Forms.Init, the push-launch flags (--from-push kensa|info as the intent extras
 // fromPush/pushType), new App(), and the back key and push receiver as typed commands.
 // Reads one command a line from stdin and prints the screen after each, then Phone.EndMarker.
