@@ -40,13 +40,13 @@ namespace moustique
             // The filter compares stored codes, so the localized label is first turned into its
             // code.
             string kind = CommonDef.TestKindToCode(RefStrCheck());
-            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll()
+            var kensas = SQLiteClient.getInstance().GetKensaInfoAll()
                 .Where(x => x.TestKind.Equals(kind))
                 .OrderByDescending(x => x.TestEndDate);
             int num = 0;
-            if (kensaso != null)
+            if (kensas != null)
             {
-                foreach (var kensa in kensaso)
+                foreach (var kensa in kensas)
                 {
                     // Country and TestKind now hold display names rather than codes. Anything that
                     // writes this object back must first convert them with CountryNameToCode and
@@ -54,13 +54,13 @@ namespace moustique
                     kensa.Country = CommonDef.CodeToCountryName(kensa.Country, _cultureInfo.TwoLetterISOLanguageName.Equals(CommonDef.LanguageJp));
                     kensa.TestKind = CommonDef.CodeToTestKind(kensa.TestKind, _cultureInfo.TwoLetterISOLanguageName.Equals(CommonDef.LanguageJp)); //検査種別
 
-                    var kensaResutls = SQLiteClient.getInstance().GetKensaResult(kensa.QRcode);
+                    var kensaResults = SQLiteClient.getInstance().GetKensaResult(kensa.QRcode);
 
                     List<KensaResultModel> kensaResultList = new List<KensaResultModel>();
-                    if (kensaResutls != null)
+                    if (kensaResults != null)
                     {
                         ///CheckResultに移行しているためCheckResultContentsのnullチェック無し
-                        foreach (KensaResultModel kensaResult in kensaResutls)
+                        foreach (KensaResultModel kensaResult in kensaResults)
                         {
                             // ItemCode is overwritten with the localized item name, so later
                             // checks against Resources names match, and checks against raw codes
@@ -88,23 +88,23 @@ namespace moustique
         /// </summary>
         public MstqTestContents GetContents( string QRCode)
         {
-            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.QRcode== QRCode);
+            var kensas = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.QRcode== QRCode);
 
             MstqTestContents item = new MstqTestContents();
-            if (kensaso != null)
+            if (kensas != null)
             {
-                var kensa = kensaso.First();
+                var kensa = kensas.First();
 
                 kensa.Country = CommonDef.CodeToCountryName(kensa.Country, _cultureInfo.TwoLetterISOLanguageName.Equals(CommonDef.LanguageJp));
                 kensa.TestKind = CommonDef.CodeToTestKind(kensa.TestKind, _cultureInfo.TwoLetterISOLanguageName.Equals(CommonDef.LanguageJp)); //検査種別
 
-                var kensaResutls = SQLiteClient.getInstance().GetKensaResult(kensa.QRcode);
+                var kensaResults = SQLiteClient.getInstance().GetKensaResult(kensa.QRcode);
 
                 List<KensaResultModel> kensaResultList = new List<KensaResultModel>();
-                if (kensaResutls != null)
+                if (kensaResults != null)
                 {
                     ///CheckResultに移行しているためCheckResultContentsのnullチェック無し
-                    foreach (KensaResultModel kensaResult in kensaResutls)
+                    foreach (KensaResultModel kensaResult in kensaResults)
                     {
                         kensaResult.ItemCode = CommonDef.CodeToItemName(kensaResult.ItemCode, _cultureInfo.TwoLetterISOLanguageName.Equals(CommonDef.LanguageJp));
                         kensaResultList.Add(kensaResult);
@@ -124,23 +124,23 @@ namespace moustique
         {
             List<MstqGraphData> contentsList = new List<MstqGraphData>();
             kensakind = CommonDef.TestKindToCode(kensakind); //検査種別
-            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.TestKind.Equals(kensakind));
-            if (kensaso != null)
+            var kensas = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.TestKind.Equals(kensakind));
+            if (kensas != null)
             {
                 if (isDescending)
                 {
-                    kensaso = kensaso.OrderByDescending(x => x.TestEndDate);
+                    kensas = kensas.OrderByDescending(x => x.TestEndDate);
                 }
                 else
                 {
-                    kensaso = kensaso.OrderBy(x => x.TestEndDate);
+                    kensas = kensas.OrderBy(x => x.TestEndDate);
                 }
-                foreach (var kensa in kensaso)
+                foreach (var kensa in kensas)
                 {
-                    var kensaResutls = SQLiteClient.getInstance().GetKensaResult(kensa.QRcode);
-                    if (kensaResutls != null)
+                    var kensaResults = SQLiteClient.getInstance().GetKensaResult(kensa.QRcode);
+                    if (kensaResults != null)
                     {
-                        foreach (var kensaresult in kensaResutls)
+                        foreach (var kensaresult in kensaResults)
                         {
                             kensaresult.ItemCode = CommonDef.CodeToItemName(kensaresult.ItemCode, _cultureInfo.TwoLetterISOLanguageName.Equals(CommonDef.LanguageJp));
                             if (kensaresult.ItemCode.Equals(itemCode))
@@ -175,22 +175,22 @@ namespace moustique
         {
             List<MstqGraphData> contentsList = new List<MstqGraphData>();
             kensakind = CommonDef.TestKindToCode(kensakind); //検査種別
-            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.TestKind.Equals(kensakind));
-            if (kensaso != null)
+            var kensas = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.TestKind.Equals(kensakind));
+            if (kensas != null)
             {
                 if (isDescending)
                 {
-                    kensaso = kensaso.OrderByDescending(x => x.TestEndDate);
+                    kensas = kensas.OrderByDescending(x => x.TestEndDate);
                 }
                 else
                 {
-                    kensaso = kensaso.OrderBy(x => x.TestEndDate);
+                    kensas = kensas.OrderBy(x => x.TestEndDate);
                 }
 
-                foreach (var kensa in kensaso)
+                foreach (var kensa in kensas)
                 {
-                    var kensaResutls = SQLiteClient.getInstance().GetKensaResult(kensa.QRcode);
-                    if (kensaResutls != null)
+                    var kensaResults = SQLiteClient.getInstance().GetKensaResult(kensa.QRcode);
+                    if (kensaResults != null)
                     {
                         // Glucose and HbA1c are classified from both values together. One point is
                         // therefore built per record, after every result has been read. If a
@@ -210,7 +210,7 @@ namespace moustique
                             // Both BS and HbA1c are filled from this record's results before
                             // ExHbA1CCheckTypeValue or ExFPGCheckTypeValue runs. Classifying
                             // inside the loop would see a value that is still missing.
-                            foreach (var kensaresult in kensaResutls)
+                            foreach (var kensaresult in kensaResults)
                             {
                                 kensaresult.ItemCode = CommonDef.CodeToItemName(kensaresult.ItemCode, _cultureInfo.TwoLetterISOLanguageName.Equals(CommonDef.LanguageJp));
                                 if (kensaresult.ItemCode == Resources.Msg_Glucose)
@@ -239,7 +239,7 @@ namespace moustique
                         }
                         else
                         {
-                            foreach (var kensaresult in kensaResutls)
+                            foreach (var kensaresult in kensaResults)
                             {
                                 kensaresult.ItemCode = CommonDef.CodeToItemName(kensaresult.ItemCode, _cultureInfo.TwoLetterISOLanguageName.Equals(CommonDef.LanguageJp));
                                 if (kensaresult.ItemCode.Equals(itemCode))
@@ -277,25 +277,25 @@ namespace moustique
             List<MstqGraphData> contentsList = new List<MstqGraphData>();
             string kind = CommonDef.TestKindToCode(Resources.Msg_DietRecord); //食事記録
             itemCode = CommonDef.ItemNameToCode(itemCode); //検査項目コード
-            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.TestKind.Equals(kind));
-            if (kensaso != null)
+            var kensas = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.TestKind.Equals(kind));
+            if (kensas != null)
             {
                 if (isDescending)
                 {
-                    kensaso = kensaso.OrderByDescending(x => x.TestEndDate);
+                    kensas = kensas.OrderByDescending(x => x.TestEndDate);
                 }
                 else
                 {
-                    kensaso = kensaso.OrderBy(x => x.TestEndDate);
+                    kensas = kensas.OrderBy(x => x.TestEndDate);
                 }
-                foreach (var kensa in kensaso)
+                foreach (var kensa in kensas)
                 {
-                    var kensaResutls = SQLiteClient.getInstance().GetKensaResult(kensa.QRcode);
-                    if (kensaResutls != null)
+                    var kensaResults = SQLiteClient.getInstance().GetKensaResult(kensa.QRcode);
+                    if (kensaResults != null)
                     {
                         // Where() never returns null, so a record with no matching result just
                         // adds no points.
-                        var kensaResultsData = kensaResutls.Where(x => x.ItemCode.Equals(itemCode));
+                        var kensaResultsData = kensaResults.Where(x => x.ItemCode.Equals(itemCode));
                         if (kensaResultsData == null) { continue; }
 
                         foreach (var kensaresult in kensaResultsData)
@@ -395,19 +395,19 @@ namespace moustique
         {
             List<MstqGraphData> contentsList = new List<MstqGraphData>();
             string kind = CommonDef.TestKindToCode(Resources.Msg_DietRecord);
-            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.TestKind.Equals(kind)); //食事記録
-            if (kensaso != null)
+            var kensas = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.TestKind.Equals(kind)); //食事記録
+            if (kensas != null)
             {
                 if (isDescending)
                 {
-                    kensaso = kensaso.OrderByDescending(x => x.TestEndDate);
+                    kensas = kensas.OrderByDescending(x => x.TestEndDate);
                 }
                 else
                 {
-                    kensaso = kensaso.OrderBy(x => x.TestEndDate);
+                    kensas = kensas.OrderBy(x => x.TestEndDate);
                 }
 
-                foreach (var kensa in kensaso)
+                foreach (var kensa in kensas)
                 {
                     MstqGraphData item = new MstqGraphData();
                     item.QRCode = kensa.QRcode;
@@ -431,24 +431,24 @@ namespace moustique
             List<MstqTestContents> contentsList = new List<MstqTestContents>();
 
             string kind = CommonDef.TestKindToCode(Resources.Msg_DietRecord); //食事記録
-            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.TestKind.Equals(kind))
+            var kensas = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.TestKind.Equals(kind))
                 .OrderByDescending(x => x.TestEndDate);
 
-            if (kensaso != null)
+            if (kensas != null)
             {
                 int num = 0;
-                foreach (var kensa in kensaso)
+                foreach (var kensa in kensas)
                 {
                     kensa.Country = CommonDef.CodeToCountryName(kensa.Country, _cultureInfo.TwoLetterISOLanguageName.Equals(CommonDef.LanguageJp));
                     kensa.TestKind = CommonDef.CodeToTestKind(kensa.TestKind, _cultureInfo.TwoLetterISOLanguageName.Equals(CommonDef.LanguageJp)); //検査種別
 
-                    var kensaResutls = SQLiteClient.getInstance().GetKensaResult(kensa.QRcode);
+                    var kensaResults = SQLiteClient.getInstance().GetKensaResult(kensa.QRcode);
 
                     List<KensaResultModel> kensaResultList = new List<KensaResultModel>();
-                    if (kensaResutls != null)
+                    if (kensaResults != null)
                     {
                         ///CheckResultに移行しているためCheckResultContentsのnullチェック無し
-                        foreach (KensaResultModel kensaResult in kensaResutls)
+                        foreach (KensaResultModel kensaResult in kensaResults)
                         {
                             kensaResult.ItemCode = CommonDef.CodeToItemName(kensaResult.ItemCode, _cultureInfo.TwoLetterISOLanguageName.Equals(CommonDef.LanguageJp));
                             kensaResultList.Add(kensaResult);
@@ -477,12 +477,12 @@ namespace moustique
         /// </summary>
         public string GetCurrentQRcode()
         {
-            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll();
-            if (kensaso == null)
+            var kensas = SQLiteClient.getInstance().GetKensaInfoAll();
+            if (kensas == null)
             {
                 return "0";
             }
-            var kensa = kensaso.OrderBy(x => x.QRcode).Last();
+            var kensa = kensas.OrderBy(x => x.QRcode).Last();
             return kensa.QRcode;
         }
 
@@ -530,8 +530,8 @@ namespace moustique
         /// </summary>
         public void SetLatestFlagOff(string qrCode)
         {
-            var kensaso = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.QRcode.Equals(qrCode));
-            foreach( var kensa in kensaso)
+            var kensas = SQLiteClient.getInstance().GetKensaInfoAll().Where(x => x.QRcode.Equals(qrCode));
+            foreach( var kensa in kensas)
             {
                 kensa.IsUnread = false; 
                 SQLiteClient.getInstance().SaveTestKit(kensa, true); //DBへ未読フラグオフ

@@ -591,7 +591,7 @@ namespace moustique
 
                 // Only a kit row with UserId -1 is removed. The results for the QR code are
                 // removed whatever the owner.
-                var somepeoples = _connection.Table<KensaModel>()
+                var kits = _connection.Table<KensaModel>()
                     .Where(x => (x.UserId == -1) && x.QRcode.Equals(qrCode));
 
                 var results = _connection.Table<KensaResultModel>()
@@ -602,7 +602,7 @@ namespace moustique
                 {
                     ret = _connection.Delete<KensaResultModel>(result.Id);
                 }
-                foreach (var someone in somepeoples)
+                foreach (var kit in kits)
                 {
                     // Delete<T> takes a primary key, so this relies on QRcode being the key of
                     // KensaModel.

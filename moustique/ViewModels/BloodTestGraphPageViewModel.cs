@@ -827,96 +827,96 @@ namespace moustique.ViewModels
 			model.PlotAreaBorderColor = OxyColors.Transparent;
 
 
-			LinearAxis xUoaAxDef = new LinearAxis();
-			xUoaAxDef.Position = AxisPosition.Bottom;
+			LinearAxis xAxis = new LinearAxis();
+			xAxis.Position = AxisPosition.Bottom;
 			var dateList = new List<string>(_graphDateList);
-			xUoaAxDef.LabelFormatter = x => DateTimeFormatter(dateList, x);
-			xUoaAxDef.Angle = 0;
+			xAxis.LabelFormatter = x => DateTimeFormatter(dateList, x);
+			xAxis.Angle = 0;
 			// Only iOS and Android set font sizes and tick spacing. Other platforms keep OxyPlot's
 			// defaults.
 			if (Device.OS == TargetPlatform.iOS) 
 			{
-				xUoaAxDef.FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
+				xAxis.FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
 			}
 			else if(Device.OS == TargetPlatform.Android)
 			{
-				xUoaAxDef.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+				xAxis.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
 			}
-			xUoaAxDef.TitleColor = OxyColors.Transparent;
-			xUoaAxDef.TextColor = OxyColors.Black;
+			xAxis.TitleColor = OxyColors.Transparent;
+			xAxis.TextColor = OxyColors.Black;
 			
 
-			xUoaAxDef.TickStyle = TickStyle.None;
-			xUoaAxDef.IsZoomEnabled = false;
+			xAxis.TickStyle = TickStyle.None;
+			xAxis.IsZoomEnabled = false;
 
-			xUoaAxDef.MajorGridlineColor = OxyColors.SlateGray;
-			xUoaAxDef.MajorGridlineStyle = LineStyle.Solid;
-			xUoaAxDef.MajorGridlineThickness = 0.7;
+			xAxis.MajorGridlineColor = OxyColors.SlateGray;
+			xAxis.MajorGridlineStyle = LineStyle.Solid;
+			xAxis.MajorGridlineThickness = 0.7;
 
 			if (Device.OS == TargetPlatform.iOS)
 			{
-				xUoaAxDef.IntervalLength = 30;
+				xAxis.IntervalLength = 30;
 			}
 			else if (Device.OS == TargetPlatform.Android)
 			{
-				xUoaAxDef.IntervalLength = 60;
+				xAxis.IntervalLength = 60;
 			}
 
 			// The x range is fixed at 0..6, leaving one unit of margin on either side of up to
 			// five points. Setting the absolute limits to the same values stops panning beyond
 			// them.
-			xUoaAxDef.Maximum = 6;
-			xUoaAxDef.Minimum = data.Min(x => x.X) - 1;
-			xUoaAxDef.AbsoluteMaximum = 6;
-			xUoaAxDef.AbsoluteMinimum = data.Min(x => x.X) - 1;
+			xAxis.Maximum = 6;
+			xAxis.Minimum = data.Min(x => x.X) - 1;
+			xAxis.AbsoluteMaximum = 6;
+			xAxis.AbsoluteMinimum = data.Min(x => x.X) - 1;
 
-			model.Axes.Add(xUoaAxDef);
+			model.Axes.Add(xAxis);
 
 			//y轴
-			LinearAxis yUoaAxDef = new LinearAxis();
-			yUoaAxDef.Position = AxisPosition.Left;
+			LinearAxis yAxis = new LinearAxis();
+			yAxis.Position = AxisPosition.Left;
 			if (Device.OS == TargetPlatform.iOS)
 			{
-				yUoaAxDef.FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
+				yAxis.FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
 			}
 			else if (Device.OS == TargetPlatform.Android)
 			{
-				yUoaAxDef.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+				yAxis.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
 			}
-			yUoaAxDef.TitleColor = OxyColors.Transparent;
-			yUoaAxDef.TextColor = OxyColors.Black;
-			yUoaAxDef.TickStyle = TickStyle.None;
+			yAxis.TitleColor = OxyColors.Transparent;
+			yAxis.TextColor = OxyColors.Black;
+			yAxis.TickStyle = TickStyle.None;
 			// The value format of the y-axis labels depends on the item code.
-			yUoaAxDef.StringFormat = CommonDef.ItemNameToValueFormat(itemCode);
-			yUoaAxDef.IsZoomEnabled = false;
+			yAxis.StringFormat = CommonDef.ItemNameToValueFormat(itemCode);
+			yAxis.IsZoomEnabled = false;
 
-			yUoaAxDef.MajorGridlineColor = OxyColors.SlateGray;
-			yUoaAxDef.MajorGridlineStyle = LineStyle.Solid;
-			yUoaAxDef.MajorGridlineThickness = 0.7;
+			yAxis.MajorGridlineColor = OxyColors.SlateGray;
+			yAxis.MajorGridlineStyle = LineStyle.Solid;
+			yAxis.MajorGridlineThickness = 0.7;
 
 			if (Device.OS == TargetPlatform.iOS)
 			{
-				yUoaAxDef.IntervalLength = 25;
+				yAxis.IntervalLength = 25;
 			}
 			else if (Device.OS == TargetPlatform.Android)
 			{
-				yUoaAxDef.IntervalLength = 30;
+				yAxis.IntervalLength = 30;
 			}
 
 			// The y axis runs from 0 to a per-item ceiling that grows with the largest value
 			// shown. AbsoluteMaximum matches it so the view cannot be scrolled past it.
-			yUoaAxDef.Maximum = GetMaxValue(itemCode, data.Max(x => x.Y));
-			yUoaAxDef.Minimum = 0;
-			yUoaAxDef.AbsoluteMaximum = GetMaxValue(itemCode, data.Max(x => x.Y));
-			yUoaAxDef.AbsoluteMinimum = 0;
-			model.Axes.Add(yUoaAxDef);
+			yAxis.Maximum = GetMaxValue(itemCode, data.Max(x => x.Y));
+			yAxis.Minimum = 0;
+			yAxis.AbsoluteMaximum = GetMaxValue(itemCode, data.Max(x => x.Y));
+			yAxis.AbsoluteMinimum = 0;
+			model.Axes.Add(yAxis);
 
 			// 基准値
 			AreaSeries areaSeriesValue = new AreaSeries();
 			areaSeriesValue.StrokeThickness = 0;
 			areaSeriesValue.BrokenLineThickness = 0;
 			areaSeriesValue.Color = OxyColor.FromArgb(217,36,180,224);
-			areaSeriesValue.ItemsSource = GetReferenceDataPoint(itemCode, xUoaAxDef.Maximum, xUoaAxDef.Minimum, yUoaAxDef.Maximum);
+			areaSeriesValue.ItemsSource = GetReferenceDataPoint(itemCode, xAxis.Maximum, xAxis.Minimum, yAxis.Maximum);
 			model.Series.Add(areaSeriesValue);
 
 			//グラフ

@@ -266,76 +266,76 @@ namespace moustique.ViewModels
             plotModel.PlotAreaBackground = OxyColor.FromRgb(235, 235, 235);
             plotModel.PlotAreaBorderColor = OxyColors.Transparent;
 
-            var xWayAxis = new LinearAxis();
-            xWayAxis.Position = AxisPosition.Bottom;
-            xWayAxis.LabelFormatter = DateTimeFormatter;
-            xWayAxis.Angle = 0;
+            var xAxis = new LinearAxis();
+            xAxis.Position = AxisPosition.Bottom;
+            xAxis.LabelFormatter = DateTimeFormatter;
+            xAxis.Angle = 0;
 
             if (Device.OS == TargetPlatform.Android)
             {
-                xWayAxis.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+                xAxis.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
             }
             else if (Device.OS == TargetPlatform.iOS)
             {
-                xWayAxis.FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
+                xAxis.FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
             }
-            xWayAxis.TitleColor = OxyColors.Transparent;
-            xWayAxis.TextColor = OxyColors.Black;
-            xWayAxis.TickStyle = TickStyle.None;
-            xWayAxis.IsZoomEnabled = false;
-            xWayAxis.MajorGridlineColor = OxyColors.SlateGray;
-            xWayAxis.MajorGridlineStyle = LineStyle.Solid;
-            xWayAxis.MajorGridlineThickness = 0.7;
+            xAxis.TitleColor = OxyColors.Transparent;
+            xAxis.TextColor = OxyColors.Black;
+            xAxis.TickStyle = TickStyle.None;
+            xAxis.IsZoomEnabled = false;
+            xAxis.MajorGridlineColor = OxyColors.SlateGray;
+            xAxis.MajorGridlineStyle = LineStyle.Solid;
+            xAxis.MajorGridlineThickness = 0.7;
             if (Device.OS == TargetPlatform.Android)
             {
-                xWayAxis.IntervalLength = 60;
+                xAxis.IntervalLength = 60;
             }
             else if (Device.OS == TargetPlatform.iOS)
             {
-                xWayAxis.IntervalLength = 30;
+                xAxis.IntervalLength = 30;
             }
             // The X axis is fixed to the range from one before the first point up to 6. This
             // leaves room for five points at X = 1..5 plus a margin on each side, and panning
             // cannot move past it.
-            xWayAxis.Maximum = 6;
-            xWayAxis.Minimum = data.Min(_ => _.X) - 1;
-            xWayAxis.AbsoluteMaximum = 6;
-            xWayAxis.AbsoluteMinimum = data.Min(_ => _.X) - 1;
-            plotModel.Axes.Add(xWayAxis);
+            xAxis.Maximum = 6;
+            xAxis.Minimum = data.Min(_ => _.X) - 1;
+            xAxis.AbsoluteMaximum = 6;
+            xAxis.AbsoluteMinimum = data.Min(_ => _.X) - 1;
+            plotModel.Axes.Add(xAxis);
 
-            var yWayAxis = new LinearAxis();
+            var yAxis = new LinearAxis();
             if (Device.OS == TargetPlatform.Android)
             {
-                yWayAxis.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+                yAxis.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
             }
             else if (Device.OS == TargetPlatform.iOS)
             {
-                yWayAxis.FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
+                yAxis.FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
             }
-            yWayAxis.TitleColor = OxyColors.Transparent;
-            yWayAxis.TextColor = OxyColors.Black;
-            yWayAxis.Position = AxisPosition.Left;
-            yWayAxis.MajorGridlineColor = OxyColors.SlateGray;
-            yWayAxis.MajorGridlineStyle = LineStyle.Solid;
-            yWayAxis.MajorGridlineThickness = 0.7;
-            yWayAxis.StringFormat = CommonDef.ItemNameToValueFormat(itemCode);
-            yWayAxis.TickStyle = TickStyle.None;
-            yWayAxis.IsZoomEnabled = false;
+            yAxis.TitleColor = OxyColors.Transparent;
+            yAxis.TextColor = OxyColors.Black;
+            yAxis.Position = AxisPosition.Left;
+            yAxis.MajorGridlineColor = OxyColors.SlateGray;
+            yAxis.MajorGridlineStyle = LineStyle.Solid;
+            yAxis.MajorGridlineThickness = 0.7;
+            yAxis.StringFormat = CommonDef.ItemNameToValueFormat(itemCode);
+            yAxis.TickStyle = TickStyle.None;
+            yAxis.IsZoomEnabled = false;
             if (Device.OS == TargetPlatform.Android)
             {
-                yWayAxis.IntervalLength = 30;
+                yAxis.IntervalLength = 30;
             }
             else if (Device.OS == TargetPlatform.iOS)
             {
-                yWayAxis.IntervalLength = 25;
+                yAxis.IntervalLength = 25;
             }
             // The Y axis runs from 0 to the largest value plus 10. This leaves headroom above the
             // highest marker and keeps the scale anchored at zero.
-            yWayAxis.Maximum = data.Max(_ => _.Y) + 10;
-            yWayAxis.Minimum = 0;
-            yWayAxis.AbsoluteMaximum = data.Max(_ => _.Y) + 10;
-            yWayAxis.AbsoluteMinimum = 0;
-            plotModel.Axes.Add(yWayAxis);
+            yAxis.Maximum = data.Max(_ => _.Y) + 10;
+            yAxis.Minimum = 0;
+            yAxis.AbsoluteMaximum = data.Max(_ => _.Y) + 10;
+            yAxis.AbsoluteMinimum = 0;
+            plotModel.Axes.Add(yAxis);
 
             if (itemCode.Equals(Resources.Msg_StdWeight))
             {
@@ -359,7 +359,7 @@ namespace moustique.ViewModels
                 areaSeries.BrokenLineThickness = 0;
                 areaSeries.Color = OxyColor.FromArgb(217, 36, 180, 224);
                 // The BMI band is filled between 18.5 and 25 across the whole X range.
-                areaSeries.ItemsSource = GetReferenceDataPoint(itemCode, xWayAxis.Maximum, xWayAxis.Minimum, yWayAxis.Maximum);
+                areaSeries.ItemsSource = GetReferenceDataPoint(itemCode, xAxis.Maximum, xAxis.Minimum, yAxis.Maximum);
                 plotModel.Series.Add(areaSeries);
             }
 
@@ -378,9 +378,9 @@ namespace moustique.ViewModels
             List<DataPoint> points = new List<DataPoint>();
             // The single enlarged marker highlights the selected test date. Its position comes
             // from _currentCount, which GetGraphData sets.
-            DataPoint maxoPoint = data.ElementAt(_currentCount);
+            DataPoint highlightPoint = data.ElementAt(_currentCount);
 
-            points.Add(maxoPoint);
+            points.Add(highlightPoint);
 
             var lineSeries2 = new LineSeries();
             lineSeries2.LineStyle = LineStyle.Solid;

@@ -910,8 +910,8 @@ namespace moustique.ViewModels
 		private double GetMaxValue(string itemCode, double max)
 		{
 			double axisMaxValue = 0;
-			var reulst = _currentItem._checkResultContents.ExportModel();
-			var currentItem = reulst.Where(x => x.ItemCode == itemCode);
+			var results = _currentItem._checkResultContents.ExportModel();
+			var currentItem = results.Where(x => x.ItemCode == itemCode);
 			var item = currentItem.FirstOrDefault();
 
 			var daylist = _mstqContentsService.GetKensaResultItemPick(CurrentTestKind, itemCode, false);
@@ -934,8 +934,8 @@ namespace moustique.ViewModels
 			double value1 = 0;
 			double value2 = 0;
 
-			var reulst = _currentItem._checkResultContents.ExportModel();
-			var currentItem = reulst.Where(x => x.ItemCode == itemCode);
+			var results = _currentItem._checkResultContents.ExportModel();
+			var currentItem = results.Where(x => x.ItemCode == itemCode);
 			var item = currentItem.FirstOrDefault();
 			value1 = item.HighStandard;
 			value2 = item.LowStandard;

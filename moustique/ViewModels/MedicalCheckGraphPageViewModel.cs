@@ -582,81 +582,81 @@ namespace moustique.ViewModels
             // plotModelの枠線色
             plotModel.PlotAreaBorderColor = OxyColors.Transparent;
 
-            var a1Xaxis = new LinearAxis();
-            a1Xaxis.Position = AxisPosition.Bottom;
+            var xAxis = new LinearAxis();
+            xAxis.Position = AxisPosition.Bottom;
             var dateList = new List<string>(_graphDateList);
-            a1Xaxis.LabelFormatter = x => DateTimeFormatter(dateList, x);
-            a1Xaxis.Angle = 0;
+            xAxis.LabelFormatter = x => DateTimeFormatter(dateList, x);
+            xAxis.Angle = 0;
             if (Device.OS == TargetPlatform.Android)
             {
-                a1Xaxis.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
+                xAxis.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
             }
             else if (Device.OS == TargetPlatform.iOS)
             {
-                a1Xaxis.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+                xAxis.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
             }
-            a1Xaxis.TitleColor = OxyColors.Transparent;
-            a1Xaxis.TextColor = OxyColors.Black;
+            xAxis.TitleColor = OxyColors.Transparent;
+            xAxis.TextColor = OxyColors.Black;
 
-            a1Xaxis.TickStyle = TickStyle.Inside;
-            a1Xaxis.IsZoomEnabled = false;
-            a1Xaxis.MajorGridlineColor = OxyColors.SlateGray;
-            a1Xaxis.MajorGridlineStyle = LineStyle.Solid;
-            a1Xaxis.MajorGridlineThickness = 0.7;
+            xAxis.TickStyle = TickStyle.Inside;
+            xAxis.IsZoomEnabled = false;
+            xAxis.MajorGridlineColor = OxyColors.SlateGray;
+            xAxis.MajorGridlineStyle = LineStyle.Solid;
+            xAxis.MajorGridlineThickness = 0.7;
             if (Device.OS == TargetPlatform.Android)
             {
-                a1Xaxis.IntervalLength = 30;
+                xAxis.IntervalLength = 30;
             }
             else if (Device.OS == TargetPlatform.iOS)
             {
-                a1Xaxis.IntervalLength = 60;
+                xAxis.IntervalLength = 60;
             }
             // より大きくする
-            a1Xaxis.Maximum = 6;
+            xAxis.Maximum = 6;
             // The X axis starts one below the first point (the points start at 1, so the axis
             // starts at 0) and has a fixed top of 6. This leaves room on both sides of up to five
             // points. Setting the absolute limits as well stops panning past them.
-            a1Xaxis.Minimum = data.Min(x => x.X) - 1;
-            a1Xaxis.AbsoluteMaximum = 6;
-            a1Xaxis.AbsoluteMinimum = data.Min(x => x.X) - 1;
-            plotModel.Axes.Add(a1Xaxis);
+            xAxis.Minimum = data.Min(x => x.X) - 1;
+            xAxis.AbsoluteMaximum = 6;
+            xAxis.AbsoluteMinimum = data.Min(x => x.X) - 1;
+            plotModel.Axes.Add(xAxis);
 
-            var a1Yaxis = new LinearAxis();
+            var yAxis = new LinearAxis();
             if (Device.OS == TargetPlatform.Android)
             {
-                a1Yaxis.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
+                yAxis.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
             }
             else if (Device.OS == TargetPlatform.iOS)
             {
-                a1Yaxis.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+                yAxis.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
             }
 
-            a1Yaxis.Position = AxisPosition.Left;
-            a1Yaxis.TitleColor = OxyColors.Transparent;
-            a1Yaxis.TextColor = OxyColors.Black;
-            a1Yaxis.MajorGridlineColor = OxyColors.SlateGray;
-            a1Yaxis.MajorGridlineStyle = LineStyle.Solid;
-            a1Yaxis.MajorGridlineThickness = 0.7;
-            a1Yaxis.StringFormat = CommonDef.ItemNameToValueFormat(itemCode);
+            yAxis.Position = AxisPosition.Left;
+            yAxis.TitleColor = OxyColors.Transparent;
+            yAxis.TextColor = OxyColors.Black;
+            yAxis.MajorGridlineColor = OxyColors.SlateGray;
+            yAxis.MajorGridlineStyle = LineStyle.Solid;
+            yAxis.MajorGridlineThickness = 0.7;
+            yAxis.StringFormat = CommonDef.ItemNameToValueFormat(itemCode);
 
-            a1Yaxis.TickStyle = TickStyle.Inside;
-            a1Yaxis.IsZoomEnabled = false;
+            yAxis.TickStyle = TickStyle.Inside;
+            yAxis.IsZoomEnabled = false;
             if (Device.OS == TargetPlatform.Android)
             {
-                a1Yaxis.IntervalLength = 25;
+                yAxis.IntervalLength = 25;
             }
             else if (Device.OS == TargetPlatform.iOS)
             {
-                a1Yaxis.IntervalLength = 30;
+                yAxis.IntervalLength = 30;
             }
             // より大きくする
 
-            a1Yaxis.Maximum = GetMaxValue(itemCode, data.Max(x => x.Y));
-            a1Yaxis.Minimum = 0;
-            a1Yaxis.AbsoluteMaximum = GetMaxValue(itemCode, data.Max(x => x.Y));
-            a1Yaxis.AbsoluteMinimum = 0;
+            yAxis.Maximum = GetMaxValue(itemCode, data.Max(x => x.Y));
+            yAxis.Minimum = 0;
+            yAxis.AbsoluteMaximum = GetMaxValue(itemCode, data.Max(x => x.Y));
+            yAxis.AbsoluteMinimum = 0;
 
-            plotModel.Axes.Add(a1Yaxis);
+            plotModel.Axes.Add(yAxis);
 
             //平均値の範囲に色を塗る
             var borderLine = new AreaSeries();
@@ -666,25 +666,25 @@ namespace moustique.ViewModels
             // The reference band is drawn first so the points are painted on top of it. It spans
             // the full visible X range.
             borderLine.ItemsSource = GetReferenceDataPoint(itemCode,
-                a1Xaxis.Maximum,
-                a1Xaxis.Minimum,
-                a1Yaxis.Maximum);
+                xAxis.Maximum,
+                xAxis.Minimum,
+                yAxis.Maximum);
             plotModel.Series.Add(borderLine);
 
             // データの部分
-            var a1dataPoint = new LineSeries();
+            var dataSeries = new LineSeries();
             // With no line style, only markers are drawn, with no lines joining the results.
-            a1dataPoint.LineStyle = LineStyle.None;
-            a1dataPoint.BrokenLineThickness = 0;
-            a1dataPoint.StrokeThickness = 1;
-            a1dataPoint.Color = OxyColors.Black;
-            a1dataPoint.ItemsSource = data;
-            a1dataPoint.MarkerSize = 8;
-            a1dataPoint.MarkerType = MarkerType.Circle;
-            a1dataPoint.MarkerStroke = OxyColor.FromRgb(36, 180, 224);
+            dataSeries.LineStyle = LineStyle.None;
+            dataSeries.BrokenLineThickness = 0;
+            dataSeries.StrokeThickness = 1;
+            dataSeries.Color = OxyColors.Black;
+            dataSeries.ItemsSource = data;
+            dataSeries.MarkerSize = 8;
+            dataSeries.MarkerType = MarkerType.Circle;
+            dataSeries.MarkerStroke = OxyColor.FromRgb(36, 180, 224);
 
-            a1dataPoint.MarkerFill = OxyColor.FromRgb(224, 224, 224);
-            plotModel.Series.Add(a1dataPoint);
+            dataSeries.MarkerFill = OxyColor.FromRgb(224, 224, 224);
+            plotModel.Series.Add(dataSeries);
 
             // The selected test is drawn again as a larger, filled marker on top of the other
             // points.
