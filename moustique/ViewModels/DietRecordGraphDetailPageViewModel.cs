@@ -248,12 +248,12 @@ namespace moustique.ViewModels
             yAxis.StringFormat = CommonDef.ItemNameToValueFormat(itemCode);
             yAxis.IsZoomEnabled = false;
             yAxis.IntervalLength = 30;
-            // The top of the Y axis is 10 above the largest value, so that the highest marker is
-            // not clipped. For example, a largest value of 24.3 gives a maximum of 34.3. The axis
-            // always starts at 0.
-            yAxis.Maximum = data.Max(x => x.Y) + 10;
+            // The top of the Y axis is 10 above the largest value of both lines, so that the
+            // highest marker is not clipped. For example, a largest value of 24.3 gives a maximum
+            // of 34.3. The axis always starts at 0.
+            yAxis.Maximum = data.Concat(retData).Max(x => x.Y) + 10;
             yAxis.Minimum = 0;
-            yAxis.AbsoluteMaximum = data.Max(x => x.Y) + 10;
+            yAxis.AbsoluteMaximum = data.Concat(retData).Max(x => x.Y) + 10;
             yAxis.AbsoluteMinimum = 0;
             plotModel.Axes.Add(yAxis);
 

@@ -182,6 +182,10 @@ namespace moustique.ViewModels
             // end. Example: 8 entries and a match at index 7 give baseIndex 3, showing indices
             // 3..7, with the current point at position 4.
             int skipIndex = values.Count > 5 ? values.Count - 3 : 2;
+            // With no matching date both stay -1: no point is highlighted and the weight window
+            // below starts at 0, as this one does.
+            _currentCount = -1;
+            _baseCurrentIndex = -1;
 
             for (int i = 0; i < values.Count; i++)
             {
@@ -203,8 +207,7 @@ namespace moustique.ViewModels
                     }
 
                     // _currentCount becomes the offset of the current entry inside the window, and
-                    // GetPlotModel uses it to index the highlight point. If no date matches, it
-                    // keeps its previous value, or -1 the first time.
+                    // GetPlotModel uses it to index the highlight point.
                     _currentCount -= baseIndex;
 
                     break;
@@ -329,11 +332,11 @@ namespace moustique.ViewModels
             {
                 yAxis.IntervalLength = 25;
             }
-            // The Y axis runs from 0 to the largest value plus 10. This leaves headroom above the
-            // highest marker and keeps the scale anchored at zero.
-            yAxis.Maximum = data.Max(_ => _.Y) + 10;
+            // The Y axis runs from 0 to the largest value of both lines plus 10. This leaves
+            // headroom above the highest marker and keeps the scale anchored at zero.
+            yAxis.Maximum = data.Concat(pickValues).Max(_ => _.Y) + 10;
             yAxis.Minimum = 0;
-            yAxis.AbsoluteMaximum = data.Max(_ => _.Y) + 10;
+            yAxis.AbsoluteMaximum = data.Concat(pickValues).Max(_ => _.Y) + 10;
             yAxis.AbsoluteMinimum = 0;
             plotModel.Axes.Add(yAxis);
 
@@ -377,10 +380,12 @@ namespace moustique.ViewModels
 
             List<DataPoint> points = new List<DataPoint>();
             // The single enlarged marker highlights the selected test date. Its position comes
-            // from _currentCount, which GetGraphData sets.
-            DataPoint highlightPoint = data.ElementAt(_currentCount);
-
-            points.Add(highlightPoint);
+            // from _currentCount, which GetGraphData sets; -1 highlights none.
+            if (_currentCount >= 0 && _currentCount < data.Count)
+            {
+                DataPoint highlightPoint = data.ElementAt(_currentCount);
+                points.Add(highlightPoint);
+            }
 
             var lineSeries2 = new LineSeries();
             lineSeries2.LineStyle = LineStyle.Solid;

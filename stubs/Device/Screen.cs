@@ -199,9 +199,12 @@ namespace DeviceStandIn
                 var label = xAxis?.LabelFormatter?.Invoke(x);
                 return string.IsNullOrEmpty(label) ? x.ToString("0.##") : label;
             }
+            // Like the renderer, a point above or below the vertical axis's range is clipped off.
+            var yAxis = model.Axes.FirstOrDefault(a => a.IsVertical());
+            bool Shown(DataPoint p) => yAxis == null || !(p.Y > yAxis.Maximum || p.Y < yAxis.Minimum);
             foreach (var series in model.Series)
             {
-                var points = Points(series).Select(p => "(" + X(p.X) + ", " + p.Y.ToString("0.##") + ")");
+                var points = Points(series).Where(Shown).Select(p => "(" + X(p.X) + ", " + p.Y.ToString("0.##") + ")");
                 Line("plot " + series.GetType().Name + (string.IsNullOrEmpty(series.Title) ? "" : " \"" + series.Title + "\"") + ": " + string.Join(" ", points));
             }
         }

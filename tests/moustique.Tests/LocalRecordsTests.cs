@@ -154,6 +154,17 @@ namespace moustique.Tests
         }
 
         [Fact]
+        public void J35_AStandardWeightFarAboveTheWeightStaysOnBothCharts()
+        {
+            using var app = Home(1);
+            app.Send("tap " + Resources.Msg_Input);
+            SaveDiet(app, "2026-12-01", "180", "50");
+            app.Send("row 0");
+            Assert.Contains("plot LineSeries: (12/01, 71.28)", app.Send("tap " + Resources.ResultGraphView));
+            Assert.Contains("plot LineSeries: (12/01, 71.28)", app.Send("tap " + Resources.Msg_StdWeight));
+        }
+
+        [Fact]
         public void J31_J32_EditAndDeleteADietRecord()
         {
             using var app = Home(1);
