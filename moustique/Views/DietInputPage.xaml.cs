@@ -25,6 +25,7 @@ namespace moustique.Views
             base.OnAppearing();
             // True only between appearing and disappearing; NavigationEventRecieve checks it.
             _isVisit = true;
+            _viewModel.OnAppearing();
         }
         protected override void OnDisappearing()
         {

@@ -41,6 +41,7 @@ namespace moustique.Views
         {
             base.OnAppearing();
             _isVisit = true;
+            _viewModel.OnAppearing();
         }
 
         protected override void OnDisappearing()
