@@ -19,10 +19,10 @@ namespace moustique.Views
 
         protected override void OnAppearing()
         {
-            // Base handling and the view model refresh run only while the menu is shown.
+            base.OnAppearing();
+            // The view model refresh runs only while the menu is shown.
             if (_viewModel.IsPresented)
             {
-                base.OnAppearing();
                 _viewModel.OnAppearing();
             }
         }
