@@ -94,9 +94,9 @@ namespace moustique.Views
 				// converter from the kind. It has no column span, so the marker can only move
 				// within that band.
 				markerGrid.SetBinding (Grid.ColumnProperty, new Binding ("KensaKindTypePath", converter: FindConverter ("EnumToIntegerConverter"), converterParameter: "MedicalCheckTemplateG"));
-				// Nine equal sub-columns split the chosen band. Percentage must be an integer from
-				// 0 to 8, because it is used directly as the sub-column index below.
-				for (int i = 0; i < 9; i++) {
+				// Ten equal sub-columns split the chosen band. Percentage must be an integer from
+				// 0 to 9, because it is used directly as the sub-column index below.
+				for (int i = 0; i < 10; i++) {
 					markerGrid.ColumnDefinitions.Add (new ColumnDefinition { Width = new GridLength (1, GridUnitType.Star) });
 				}
 
