@@ -145,8 +145,15 @@ namespace moustique.ViewModels
                         return;
                     }
                 }
-                // This is reached for every setting type, but the checks above run only in mail
-                // mode. The server is always sent the stored address followed by the entered one.
+                else
+                {
+                    // Only the mail mode's entries are checked above, so no other mode sends one.
+                    IsBusy = false;
+                    _locker = false;
+                    return;
+                }
+                // Only reached in mail mode, after the checks above. The server is sent the stored
+                // address followed by the entered one.
                 var result = await _mstqContents.UpdateMailAddress(_mstqContents.CurrentMailAddress(), OldMailAccount);
                 if (result == 0) //Success
                 {
