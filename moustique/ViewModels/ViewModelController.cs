@@ -354,7 +354,7 @@ namespace moustique.ViewModels
 		}
         #endregion //NavigationEventRecieved
 
-		public void LoginCompleted(UserInfoModel userInfoModel, string AccountName, bool Visible)
+		public void LoginCompleted(UserInfoModel userInfoModel, ref string AccountName, ref bool Visible)
         {
             // If there is no stored user info, or no user model was passed, the default account
             // name is used and Visible is true. A full name sets Visible to false.
